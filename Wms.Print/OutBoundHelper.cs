@@ -66,10 +66,10 @@ namespace Wms.Print
             }
         }
 
-        /// <summary>A subtotal row that a caller put between the lines: "本页合计" or a name ending in "(合计)".</summary>
+        /// <summary>A subtotal row that a caller put between the lines: "本页合计", "本页小计" or a name ending in "(合计)".</summary>
         internal static bool IsSubtotal(ShipMentDetailVo line)
         {
-            return line.customerGoodsName == "本页合计" || (line.customerGoodsName ?? "").EndsWith("(合计)");
+            return line.customerGoodsName == "本页合计" || line.customerGoodsName == "本页小计" || (line.customerGoodsName ?? "").EndsWith("(合计)");
         }
 
         /// <summary>The unit price; blank on a subtotal row.</summary>
