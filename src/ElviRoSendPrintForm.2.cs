@@ -3,7 +3,7 @@ using System.Drawing.Printing;
 using System.Drawing.Text;
 using System.Linq;
 using System.Windows.Forms;
-using WmsApp.Common;
+using BarCode = Wms.Print.BarCode;
 using WmsSDK;
 using WmsSDK.Model;
 using WmsSDK.Request;
@@ -18,7 +18,7 @@ namespace WmsApp
         /// Fetches the order's print details, fills every received quantity from the planned one,
         /// and prints a delivery note on the printer chosen in cbPrinter.
         /// </summary>
-        private void PrintLandeNoBriteRix(string taskCode)
+        private void PrintBuDaBriteRix(string taskCode)
         {
 
             var req = new ElviRoOutBoundDetailPrintRequest();

@@ -14,7 +14,7 @@ public partial class ElviRoSendPrintForm : TabWindow
 {
 
     //批量打印
-    private void PrintMerge(string key, List<string> taskCodes, int printModel)
+    private void PrintMerge(string key, List<string> taskCodes, int printMode)
     {
         ElviRoOutBoundDetailMergePrintRequest request = new ElviRoOutBoundDetailMergePrintRequest();
         request.taskCodes = taskCodes;
@@ -24,7 +24,7 @@ public partial class ElviRoSendPrintForm : TabWindow
         // When the response is an error, nothing is printed and no message is shown.
         if (!client2.IsError)
         {
-            if (printModel == 1)
+            if (printMode == 1)
             {
                 foreach (var item2 in client2.result.detailList)
                 {

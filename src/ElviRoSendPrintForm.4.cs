@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
-using com.google.zxing.common;
 using Newtonsoft.Json;
 using Wms.Controls;
 using Wms.Print;

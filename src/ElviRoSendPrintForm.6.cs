@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Wms.Common;
 using Wms.Print;
 using WmsSDK;
 using WmsSDK.Request;
@@ -10,11 +9,10 @@ using WmsSDK.Response;
 using WmsSDK.Model;
 using System.Drawing.Printing;
 using System.Xml;
-using Common;
 
 namespace WmsApp
 {
-    public partial class ElviRoSendPrintForm : WeifenLuo.WinFormsUI.Docking.TabWindow
+    public partial class ElviRoSendPrintForm : TabWindow
     {
         /// <summary>
         /// Reprints one merged delivery note group, split into up to three separate prints:

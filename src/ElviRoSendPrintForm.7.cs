@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Wms.Controls;
-using Wms.Controls.Core;
 using WmsSDK;
 using WmsSDK.Model;
 using Wms.Print;

@@ -17,7 +17,6 @@ using ZXing;
 using CM_BarcodeEncoder = ZXing.Common.BitMatrix;
 using System.Drawing.Printing;
 using WmsApp;
-using PdfiumViewer;
 
 namespace WmsApp
 {

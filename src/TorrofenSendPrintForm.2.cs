@@ -22,7 +22,7 @@ namespace WmsApp
     public partial class TorrofenSendPrintForm : TabWindow
     {
 
-        private void PrintBuDa(string taskCode)
+        private void PrintBuDa(string taskCode, string company = "示例商贸有限公司")
         {
             TorrofenOutBoundDetailPrintRequest request = new TorrofenOutBoundDetailPrintRequest();
             request.orderNo = taskCode;
@@ -51,10 +51,10 @@ namespace WmsApp
                 {
                     foreach (var groupItem in pd.GroupBy(p=>new { p.categoryCode , p.twoCategoryCode}))
                     {
-                        response.result.remark = "示例商贸有限公司 配送单";
+                        response.result.remark = company + " 配送单";
                         if (!string.IsNullOrWhiteSpace(DmodelBd.orderLabel))
                         {
-                            response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}";
+                            response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}";
                         }
                         var btyqlist = pd.Where(p => p.categoryCode == groupItem.Key.categoryCode && p.twoCategoryCode == groupItem.Key.twoCategoryCode).OrderBy(p => p.customerSkuCode).ToList();
                         // Printing is refused only when every line in the group has zero
@@ -143,10 +143,10 @@ namespace WmsApp
                 // same 7-row page, 6 items plus a subtotal.
                 if (DmodelBd.billType != null && DmodelBd.billType == 2)
                 {
-                    response.result.remark = "示例商贸有限公司 配送单";
+                    response.result.remark = company + " 配送单";
                     if (!string.IsNullOrWhiteSpace(DmodelBd.orderLabel))
                     {
-                        response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}";
+                        response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}";
                     }
                     // For this store the label gets a suffix only for these two label values. Any
                     // other label keeps the plain title set above.
@@ -154,12 +154,12 @@ namespace WmsApp
                     {
                         if(DmodelBd.orderLabel == "老师")
                         {
-                            response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}--蔬果类" ;
+                            response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}--蔬果类" ;
                         }
 
                         if (DmodelBd.orderLabel == "幼儿")
                         {
-                            response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}--蔬果类";
+                            response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}--蔬果类";
                         }
                     }
                     List < ShipMentDetailVo> Bdlist = pd.OrderBy(p => p.customerSkuCode).ToList();
@@ -238,10 +238,10 @@ namespace WmsApp
                     printerBd.PrintTorrofen((int)ctn);
                     return;
                 }
-                response.result.remark = "示例商贸有限公司 配送单";
+                response.result.remark = company + " 配送单";
                 if (!string.IsNullOrWhiteSpace(DmodelBd.orderLabel))
                 {
-                    response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}";
+                    response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}";
                 }
                 // This store adds a suffix only for these two label values. The two suffixes
                 // differ in their dash count.
@@ -249,12 +249,12 @@ namespace WmsApp
                 {
                     if (DmodelBd.orderLabel == "老师")
                     {
-                        response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}-蔬果类";
+                        response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}-蔬果类";
                     }
 
                     if (DmodelBd.orderLabel == "幼儿")
                     {
-                        response.result.remark = $"示例商贸有限公司 配送单 {DmodelBd.orderLabel}--蔬果类";
+                        response.result.remark = $"{company} 配送单 {DmodelBd.orderLabel}--蔬果类";
                     }
                 }
                 List<ShipMentDetailVo> detailList = pd.OrderBy(p => p.customerSkuCode).ToList();

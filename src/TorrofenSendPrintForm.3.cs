@@ -662,9 +662,10 @@ namespace WmsApp
                         // The page labels must use the same per-page row count as the grouping
                         // loop. Using the wrong divisor would number the pages differently from
                         // how they print.
+                        double numClsf;
                         if (printModel1.storedCode == "66baf9353131e")
                         {
-                            double numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 30.0));
+                            numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 30.0));
                             for (int i = 0; i < printList.Count; i++)
                             {
                                 if (printList[i].customerGoodsName == "本页合计")
@@ -678,7 +679,7 @@ namespace WmsApp
                         }
                         else
                         {
-                            double numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 23.0));
+                            numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 23.0));
                             for (int i = 0; i < printList.Count; i++)
                             {
                                 if (printList[i].customerGoodsName == "本页合计")
@@ -704,7 +705,7 @@ namespace WmsApp
                         printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
                         printer.Footer = null;
                         printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
-                        printer.PrintTorrofen(totalPage);
+                        printer.PrintTorrofen((int)numClsf);
 
                     }
 

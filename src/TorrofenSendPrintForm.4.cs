@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using WmsApp.Helper;
-using WmsApp.Printing;
 using WmsSDK;
 using Wms.Controls;
 
 namespace WmsApp
 {
-    public partial class TorrofenSendPrintForm : Wms.Controls.TabWindow
+    public partial class TorrofenSendPrintForm : TabWindow
     {
         private void btnBuDaMerge_Click(object sender, EventArgs e)
         {

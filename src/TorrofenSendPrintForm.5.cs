@@ -17,7 +17,6 @@ using WmsSDK.Response;
 using Image = System.Drawing.Image;
 using Margins = System.Drawing.Printing.Margins;
 using PaperSize = System.Drawing.Printing.PaperSize;
-using Common;
 
 namespace WmsApp
 {

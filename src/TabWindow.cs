@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace WmsApp
+{
+    /// <summary>The base form of the screens.</summary>
+    public class TabWindow : Form
+    {
+    }
+}
