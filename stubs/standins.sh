@@ -32,6 +32,9 @@ start_server() {
 start_printer() {
     pgrep -x cupsd >/dev/null || cupsd
     for _ in $(seq 50); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.2; done
+    # Keep each job's PostScript in the spool: the tests read the printed text from it.
+    grep -q "^PreserveJobFiles Yes" /etc/cups/cupsd.conf || { cupsctl PreserveJobFiles=Yes; sleep 2; }
+    for _ in $(seq 50); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.2; done
     lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
     mkdir -p ~/PDF
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -46,6 +48,26 @@ namespace WmsApp.Tests
         public static List<string> Click(Form form, string buttonName)
         {
             return Messages(() => Find<Button>(form, buttonName).PerformClick());
+        }
+
+        /// <summary>
+        /// Runs the action (a click that prints to the PDF queue) and returns the text of each print job it sent,
+        /// in order, read from the job's PostScript that CUPS keeps in its spool (PreserveJobFiles), and the
+        /// message boxes shown meanwhile.
+        /// </summary>
+        public static List<string> Printed(Action action, out List<string> messages)
+        {
+            var before = new HashSet<string>(Directory.GetFiles("/var/spool/cups", "d*-001"));
+            messages = Messages(action);
+            return Directory.GetFiles("/var/spool/cups", "d*-001").Where(f => !before.Contains(f)).OrderBy(f => f).Select(Text).ToList();
+        }
+
+        private static string Text(string job)
+        {
+            var gs = Process.Start(new ProcessStartInfo("gs", "-q -dNOPAUSE -dBATCH -sDEVICE=txtwrite -sOutputFile=- " + job) { UseShellExecute = false, RedirectStandardOutput = true });
+            string text = gs.StandardOutput.ReadToEnd();
+            gs.WaitForExit();
+            return string.Join("\n", text.Split('\n').Select(l => System.Text.RegularExpressions.Regex.Replace(l.Trim(), " {2,}", " ")).Where(l => l != ""));
         }
 
         /// <summary>Runs the action, closing each message box it shows and keeping its text.</summary>
