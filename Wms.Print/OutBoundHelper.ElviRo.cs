@@ -13,39 +13,13 @@ namespace Wms.Print
     /// </summary>
     public static partial class OutBoundHelper
     {
-        private static readonly Cell RowNo = new Cell("序号", 35, (l, n) => n == 0 ? "" : n.ToString(), StringAlignment.Center);
-        private static readonly Cell SkuCode = new Cell("商品编码", 80, (l, n) => l.customerSkuCode);
-        private static readonly Cell GoodsUnit = new Cell("单位", 40, (l, n) => l.goodsUnit, StringAlignment.Center);
-
-        private static Cell GoodsName(int width) => new Cell("商品名称", width, (l, n) => l.customerGoodsName);
-
-        private static Cell GoodsModel(int width) => new Cell("规格", width, (l, n) => l.goodsModel);
-
-        private static Cell Quantity(string title, Func<ShipMentDetailVo, decimal> qty) =>
-            new Cell(title, 60, (l, n) => Num(qty(l)), StringAlignment.Far);
-
-        private static Template Columns(params Cell[] cells) => new Template(cells.Where(c => c != null).ToArray());
-
-        /// <summary>
-        /// A delivery note's columns. A line's amount is its price times the quantity shown, rounded as the
-        /// callers round their page subtotals; a subtotal row shows the amount the caller summed.
-        /// </summary>
+        /// <summary>A delivery note's columns.</summary>
         private static Template Note(Func<ShipMentDetailVo, decimal> qty, int nameWidth = 190, int remarkWidth = 95,
             string qtyTitle = "数量", Cell category = null, Cell plan = null)
         {
             return Columns(RowNo, category, SkuCode, GoodsName(nameWidth), GoodsModel(70), GoodsUnit, plan,
-                Quantity(qtyTitle, qty),
-                new Cell("单价", 55, (l, n) => n == 0 ? "" : Num(l.taxPrice), StringAlignment.Far),
-                new Cell("金额", 65, (l, n) => Num(n == 0 ? l.amount : Math.Round(l.taxPrice * qty(l), 2, MidpointRounding.AwayFromZero)), StringAlignment.Far),
-                new Cell("备注", remarkWidth, (l, n) => l.remark));
+                Quantity(qtyTitle, qty), Price, Amount(qty), new Cell("备注", remarkWidth, (l, n) => l.remark));
         }
-
-        /// <summary>A summary across orders: one row a goods with its summed quantity, no prices.</summary>
-        private static Template Summary(Cell category, string qtyTitle, Func<ShipMentDetailVo, decimal> qty) =>
-            Columns(RowNo, category, SkuCode, GoodsName(260), GoodsModel(110), GoodsUnit, Quantity(qtyTitle, qty));
-
-        private static readonly Func<ShipMentDetailVo, decimal> Shipped = l => l.deliveryNum;
-        private static readonly Func<ShipMentDetailVo, decimal> Received = l => l.customerReceiveNum;
 
         /// <summary>The shipped quantities (deliveryNum, or planNum where the caller copied it there).</summary>
         private static readonly Template MelroTo = Note(Shipped);

@@ -72,8 +72,30 @@ namespace Wms.Print
             return line.customerGoodsName == "本页合计" || line.customerGoodsName == "本页小计" || (line.customerGoodsName ?? "").EndsWith("(合计)");
         }
 
+        // The shared cells are properties, not fields: the templates of the other files are built from
+        // them while the class initializes, in an order of files that C# does not fix.
+        private static Cell RowNo => new Cell("序号", 35, (l, n) => n == 0 ? "" : n.ToString(), StringAlignment.Center);
+        private static Cell SkuCode => new Cell("商品编码", 80, (l, n) => l.customerSkuCode);
+        private static Cell GoodsUnit => new Cell("单位", 40, (l, n) => l.goodsUnit, StringAlignment.Center);
+
+        private static Cell GoodsName(int width) => new Cell("商品名称", width, (l, n) => l.customerGoodsName);
+
+        private static Cell GoodsModel(int width) => new Cell("规格", width, (l, n) => l.goodsModel);
+
+        private static Cell Quantity(string title, Func<ShipMentDetailVo, decimal> qty) =>
+            new Cell(title, 60, (l, n) => Num(qty(l)), StringAlignment.Far);
+
+        private static Template Columns(params Cell[] cells) => new Template(cells.Where(c => c != null).ToArray());
+
+        /// <summary>A summary across orders: one row a goods with its summed quantity, no prices.</summary>
+        private static Template Summary(Cell category, string qtyTitle, Func<ShipMentDetailVo, decimal> qty) =>
+            Columns(RowNo, category, SkuCode, GoodsName(260), GoodsModel(110), GoodsUnit, Quantity(qtyTitle, qty));
+
+        private static Func<ShipMentDetailVo, decimal> Shipped => l => l.deliveryNum;
+        private static Func<ShipMentDetailVo, decimal> Received => l => l.customerReceiveNum;
+
         /// <summary>The unit price; blank on a subtotal row.</summary>
-        internal static readonly Cell Price = new Cell("单价", 55, (l, n) => n == 0 ? "" : Num(l.taxPrice), StringAlignment.Far);
+        internal static Cell Price => new Cell("单价", 55, (l, n) => n == 0 ? "" : Num(l.taxPrice), StringAlignment.Far);
 
         /// <summary>
         /// A line's amount: its price times the quantity shown, rounded as the callers round their page
