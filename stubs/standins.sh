@@ -11,6 +11,8 @@ install_missing() {
     command -v cupsd >/dev/null || need+=(cups)
     [ -d /usr/share/ppd/cups-pdf ] || need+=(printer-driver-cups-pdf)
     command -v pdftotext >/dev/null || need+=(poppler-utils)
+    command -v curl >/dev/null || need+=(curl)
+    command -v gs >/dev/null || need+=(ghostscript)
     fc-list 2>/dev/null | grep -qi "wqy\|noto.*cjk" || need+=(fonts-wqy-microhei)
     if [ ${#need[@]} -gt 0 ]; then
         apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q "${need[@]}"
