@@ -491,13 +491,12 @@ namespace WmsApp
                     {
                         var arr = detailList.Where(p => p.twoCategoryName == item && p.customerReceiveNum > 0).ToList();
                         // This compares deliveryNum, not customerReceiveNum, and it runs per
-                        // category. The return stops the whole method, so categories handled in
-                        // earlier iterations have already gone to the printer, and later ones are
-                        // never printed.
+                        // category: a category with nothing shipped is refused, and the other
+                        // categories still print.
                         if (arr.Where(p => p.deliveryNum == 0).Count() == arr.Count)
                         {
                             MessageBox.Show(responsePrint.result.storedName + "发运量为0,禁止打印");
-                            return;
+                            continue;
                         }
                         string t = string.Join(",", taskCodes);
                         OutBoundPrint outBoundPrint = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)//一页25行
@@ -528,7 +527,7 @@ namespace WmsApp
                         if (arr.Where(p => p.deliveryNum == 0).Count() == arr.Count)
                         {
                             MessageBox.Show(responsePrint.result.storedName + "发运量为0,禁止打印");
-                            return;
+                            continue;
                         }
                         // The remark is overwritten on the shared response object inside the loop.
                         // It therefore also applies to every later category note for this store,

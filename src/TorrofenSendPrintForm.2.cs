@@ -59,12 +59,11 @@ namespace WmsApp
                         var btyqlist = pd.Where(p => p.categoryCode == groupItem.Key.categoryCode && p.twoCategoryCode == groupItem.Key.twoCategoryCode).OrderBy(p => p.customerSkuCode).ToList();
                         // Printing is refused only when every line in the group has zero
                         // deliveryNum. An empty group also counts as all-zero, because 0 == 0. The
-                        // return leaves the whole method, so groups not yet printed are skipped
-                        // too.
+                        // other groups still print.
                         if (btyqlist.Where(p => p.deliveryNum == 0).Count() == btyqlist.Count())
                         {
                             MessageBox.Show(taskCode + "发运量为0,禁止打印");
-                            return;
+                            continue;
                         }
                         btyqlist = btyqlist.OrderBy(p => p.customerSkuCode).ToList();
                         OutBoundPrint printer;

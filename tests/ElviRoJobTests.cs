@@ -129,6 +129,15 @@ namespace WmsApp.Tests
         }
 
         [Fact]
+        public void ReprintRefusesOnlyTheCategoryWithNothingShipped()
+        {
+            // E1012's eggs were received but not shipped: their note is refused, the categories after them still print.
+            var jobs = Jobs("51001", "btnSingleBuDa", "E1012", out var messages);
+            Assert.Equal(new[] { "示例社区养老中心发运量为0,禁止打印" }, messages);
+            AssertNotes(jobs, new[] { Supplier + "(果蔬类)|单号：E1012|V004 黄瓜 kg 4", Supplier + "(水产肉类)|M004 鲈鱼 kg 3" });
+        }
+
+        [Fact]
         public void CertificatesPrintOncePerChainAndDayInTheLayoutOfTheirChain()
         {
             var jobs = Jobs("51001", "btnPrintJianYi", "E1001,E1002,E1003", out var messages);

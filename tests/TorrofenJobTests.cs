@@ -75,6 +75,15 @@ namespace WmsApp.Tests
         }
 
         [Fact]
+        public void ReprintRefusesOnlyTheCategoryWithNothingShipped()
+        {
+            // T2013's eggs were received but not shipped: their note is refused, the category after them still prints.
+            var jobs = Jobs("52000", "btnBuDa", out var messages, "T2013");
+            Assert.Equal(new[] { "T2013发运量为0,禁止打印" }, messages);
+            Assert.Equal(new[] { "V001 4" }, jobs.Select(j => Goods(j)));
+        }
+
+        [Fact]
         public void MergePrintJoinsTheTickedOrdersOfADateStoreAndLabelIntoOneNote()
         {
             var jobs = Jobs("52000", "btnMerge", "T2003", "T2004", "T2005", "T2006", "T2007");
