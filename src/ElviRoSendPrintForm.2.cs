@@ -62,8 +62,8 @@ namespace WmsApp
                 }
 
 
-                BarCode.Code128Rendering.GetCodeAorBImg(taskCode, 70, 1, true);
-                outBoundPrint.BarCode = OutBoundHelper.BuildBarCode(bm.result.remark, 1, null);
+                var barCodeImage = BarCode.Code128Rendering.GetCodeAorBImg(taskCode, 70, 1, true);
+                outBoundPrint.BarCode = OutBoundHelper.BuildBarCode(bm.result.remark, 1, barCodeImage);
                 outBoundPrint.Header = OutBoundHelper.BuildMelroToHeader(taskCode, model, "");
 
                 outBoundPrint.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
@@ -80,6 +80,10 @@ namespace WmsApp
 
                 outBoundPrint.PrintElviRo();
 
+            }
+            else
+            {
+                MessageBox.Show(bm.message);
             }
 
         }

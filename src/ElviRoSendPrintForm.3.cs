@@ -21,7 +21,7 @@ public partial class ElviRoSendPrintForm : TabWindow
         OutBoundPrintDetailResponse client2 = client.Execute<OutBoundPrintDetailResponse>(request);
 
 
-        // When the response is an error, nothing is printed and no message is shown.
+        // When the response is an error, nothing is printed and its message is shown.
         if (!client2.IsError)
         {
             if (printMode == 1)
@@ -783,6 +783,10 @@ public partial class ElviRoSendPrintForm : TabWindow
                 }
                 #endregion
             }
+        }
+        else
+        {
+            MessageBox.Show(client2.message);
         }
     }
 }

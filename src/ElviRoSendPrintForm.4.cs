@@ -24,7 +24,7 @@ namespace WmsApp
         {
             var request = new ElviRoOutBoundDetailMergePrintRequest();
             request.taskCodes = taskCodes;
-            // If the request reports an error, nothing is printed and no message is shown.
+            // If the request reports an error, nothing is printed and its message is shown.
             OutBoundPrintDetailResponse result = client.Execute<OutBoundPrintDetailResponse>(request);
             if (!result.IsError)
             {
@@ -158,6 +158,10 @@ namespace WmsApp
                     print1.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
                     print1.PrintElviRo();
                 }
+            }
+            else
+            {
+                MessageBox.Show(result.message);
             }
         }
     }

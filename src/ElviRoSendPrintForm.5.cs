@@ -25,7 +25,7 @@ namespace WmsApp
         {
             ElviRoOutBoundDetailMergePrintRequest requestPrint = new ElviRoOutBoundDetailMergePrintRequest();
             requestPrint.taskCodes = taskCodes;
-            // A response with IsError set skips all printing, and no message is shown here.
+            // A response with IsError set skips all printing, and its message is shown.
             var responsePrint = client.Execute<OutBoundPrintDetailResponse>(requestPrint);
             if (!responsePrint.IsError)
             {
@@ -780,6 +780,10 @@ namespace WmsApp
                         outBoundPrint.PrintElviRo();
                     }
                 }
+            }
+            else
+            {
+                MessageBox.Show(responsePrint.message);
             }
         }
         #endregion

@@ -18,7 +18,7 @@ namespace WmsApp
         /// Reprints one merged delivery note group, split into up to three separate prints:
         /// category "19", partner-sent rows (partnerSendFlag == 1), and all other rows. The key is
         /// "deliveryDate@storedCode" as built by the merge buttons. Nothing is printed when the
-        /// request reports an error.
+        /// request reports an error; its message is shown.
         /// </summary>
         private void PrintBuDaMergeValbeTra(string key, List<string> taskCodes)
         {
@@ -148,6 +148,10 @@ namespace WmsApp
 
 
 
+            }
+            else
+            {
+                MessageBox.Show(response.message);
             }
         }
 
@@ -328,10 +332,9 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue == true)
                     {
-                        // Value.ToString() throws when storedCode or storedName is null; the catch
-                        // below shows the message and aborts the whole print.
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string storedName = dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        // An empty storedCode or storedName cell is read as "".
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
 
                         int mergePrintType = dgv.Rows[i].Cells["mergeType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["mergeType"].Value.ToString());
                         if (mergePrintType != 1)
@@ -436,8 +439,8 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue == true)
                     {
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string storedName = dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
 
                         int mergePrintType = dgv.Rows[i].Cells["mergeType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["mergeType"].Value.ToString());
                         if (mergePrintType != 1)
@@ -534,8 +537,8 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue == true)
                     {
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string storedName = dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
                         int huizongType = dgv.Rows[i].Cells["huizongType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["huizongType"].Value.ToString());
                         if (huizongType != 1)
                         {

@@ -84,6 +84,10 @@ namespace WmsApp
                 contentPrint.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
                 contentPrint.PrintElviRo();//直接打印
             }
+            else
+            {
+                MessageBox.Show(response.message);
+            }
         }
 
         private void dgv_CellClick(object sender, DataGridViewCellEventArgs e)
@@ -117,9 +121,9 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue)
                     {
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string storedName = dgv.Rows[i].Cells["storedName"].Value.ToString();
-                        string groupCode = dgv.Rows[i].Cells["groupCode"].Value.ToString();
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string groupCode = dgv.Rows[i].Cells["groupCode"].Value == null ? "" : dgv.Rows[i].Cells["groupCode"].Value.ToString();
                         if(groupCode != "CL_NO20230826174340047041" && groupCode != "CL_NO20230824095004594168")
                         {
                             showstr += storedName + "不支持下单量打印";

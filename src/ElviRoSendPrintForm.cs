@@ -26,7 +26,7 @@ namespace WmsApp
         /// Requests the order's print data by order number and prints one delivery note per product
         /// group on the printer named in cbPrinter. The receiving store's storedCode decides how
         /// lines are grouped, the paper size, and which header, body and bottom builders are used.
-        /// If the request returns an error, nothing is printed and no message is shown.
+        /// If the request returns an error, nothing is printed and its message is shown.
         /// </summary>
         private void Print(string taskCode,int printModel)
         {
@@ -228,8 +228,8 @@ namespace WmsApp
                     {
                         var prints = new OutBoundPrint(false, new System.Drawing.Printing.Margins(10, 10, 1, 1),
                                 new PaperSize("Custom", 827, 1100), 25);
-                        prints.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(杂粮)");
-                        prints.Header = OutBoundHelper.BuildMelroToHeader(taskCode, x, "杂粮");
+                        prints.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(饮料乳品)");
+                        prints.Header = OutBoundHelper.BuildMelroToHeader(taskCode, x, "饮料乳品");
                         prints.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                         var arrView = OutBoundHelper.ToPrintMelroToArrFromList(ff);
                         prints.Body1 = OutBoundHelper.BuildPrintMelroToBody(arrView);
@@ -394,8 +394,8 @@ namespace WmsApp
                     {
                         var prints = new OutBoundPrint(false, new System.Drawing.Printing.Margins(10, 10, 1, 1),
                                 new PaperSize("Custom", 827, 1100), 25);
-                        prints.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(其他类)");
-                        prints.Header = OutBoundHelper.BuildMelroToHeader(taskCode, x, "其他类");
+                        prints.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(水产肉类)");
+                        prints.Header = OutBoundHelper.BuildMelroToHeader(taskCode, x, "水产肉类");
                         prints.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                         var arrView = OutBoundHelper.ToPrintMelroToArrFromList(bb);
                         prints.Body1 = OutBoundHelper.BuildPrintMelroToBody(arrView);
@@ -689,6 +689,10 @@ namespace WmsApp
                         prints.PrintElviRo();
                     }
                 }
+            }
+            else
+            {
+                MessageBox.Show(response.message);
             }
         }
     }

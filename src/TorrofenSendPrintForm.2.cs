@@ -310,6 +310,10 @@ namespace WmsApp
                 printerDetail.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
                 printerDetail.PrintTorrofen((int)detailPages);
             }
+            else
+            {
+                MessageBox.Show(response.message);
+            }
         }
 
         /// <summary>
@@ -547,8 +551,8 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue == true)
                     {
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string storedName = dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
                         int mergeType = dgv.Rows[i].Cells["mergeType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["mergeType"].Value.ToString());
                         // A missing mergeType is treated as 0 and rejected. Nothing is printed
                         // unless every selected row allows merging, and all the rejected store

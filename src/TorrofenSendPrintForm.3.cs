@@ -19,7 +19,7 @@ namespace WmsApp
         /// Fetches merged shipment lines for the chosen orders and prints one or more delivery
         /// notes to the printer picked in cbPrinter. The paper size, rows per page and header set
         /// depend on billType and storedCode. When printModel is 1, planned quantities are printed
-        /// instead of delivery quantities. If the response is an error, nothing is printed and no
+        /// instead of delivery quantities. If the response is an error, nothing is printed and its
         /// message is shown.
         /// </summary>
         private void PrintMerge(string key, List<string> orderNos,int printModel)
@@ -712,6 +712,10 @@ namespace WmsApp
 
                 }
 
+            }
+            else
+            {
+                MessageBox.Show(response.message);
             }
 
         }

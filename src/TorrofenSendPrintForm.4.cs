@@ -42,8 +42,8 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue)
                     {
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string storedName = dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
                         // An empty mergeType cell counts as 0 and rejects the store. Non-numeric
                         // text makes int.Parse throw, and the catch block shows that message.
                         int mergeType = dgv.Rows[i].Cells["mergeType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["mergeType"].Value.ToString());

@@ -36,7 +36,7 @@ namespace WmsApp
 			request.orderNos = orderNos;
 			request.printMan = UserInfo.UserName;
 			request.updateUser = UserInfo.UserName;
-			// If the request returns an error, nothing is printed and no message is shown.
+			// If the request returns an error, nothing is printed and its message is shown.
 			OutBoundPrintDetailResponse response = client.Execute(request);
 
 			if (!response.IsError)
@@ -820,6 +820,10 @@ namespace WmsApp
 						print.PrintTorrofen((int)totalPage);
 					}
 				}
+			}
+			else
+			{
+				MessageBox.Show(response.message);
 			}
 		}
 	}

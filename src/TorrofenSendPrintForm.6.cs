@@ -70,8 +70,8 @@ namespace WmsApp
 
         /// <summary>
         /// Prints a store sorting sheet for one order, sending the current user as the printer and
-        /// updater. An error response is skipped silently, so the remaining orders in the batch
-        /// still print.
+        /// updater. An error response prints nothing and shows its message; the remaining orders in
+        /// the batch still print.
         /// </summary>
         private void PrintBelvifenFjd(string taskCode)
         {
@@ -112,6 +112,10 @@ namespace WmsApp
                 pr.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                 pr.Print();
             }
+            else
+            {
+                MessageBox.Show(response.message);
+            }
         }
 
         /// <summary>
@@ -143,8 +147,8 @@ namespace WmsApp
                 {
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue == true)
                     {
-                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string city = dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
+                        string city = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
                         // An empty summary flag counts as 0, meaning not supported; a non-numeric
                         // value throws and is reported by the catch below.
                         int huizongType = dgv.Rows[i].Cells["huizongType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["huizongType"].Value.ToString());
@@ -372,9 +376,14 @@ namespace WmsApp
                             dtSave.Rows.Add(dr);
                         }
                     }
+                    else if (responseList.IsError)
+                    {
+                        MessageBox.Show(responseList.message);
+                        return;
+                    }
 
-                    // The file is still written when the service returns an error or no data; it
-                    // then holds only the header row.
+                    // The file is still written when the service returns no data; it then holds
+                    // only the header row.
                     NPOIHelper.ExportDTtoExcel(dtSave, saveExelFileDialog.Title, "", saveExelFileDialog.FileName);
                     MessageBox.Show("导出成功");
                 }

@@ -428,7 +428,13 @@ namespace WmsApp
 					pagePrint.Footer = null;
 					pagePrint.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
 					pagePrint.PrintTorrofen((int)pageTotal);
+					bigLogo.Dispose();
+					logo.Dispose();
 				}
+			}
+			else
+			{
+				MessageBox.Show(rsp.message);
 			}
 
 		}

@@ -70,7 +70,7 @@ namespace WmsApp.Tests
             Food + "(果蔬类)|单号：E1001|类别：果蔬类|V001 大白菜 kg 20|V003 西红柿 kg 10|F001 苹果 kg 8",
             Food + "(蛋奶类)|D001 鸡蛋 kg 15", Food + "(水产肉类)|M001 猪肉(前腿) kg 12", Food + "(其他类)|R001 定制大米 袋 2",
             Food + "(定制米面油)|单号：E1003|R001 定制大米 袋 3", Food + "(水果蔬菜包装蔬菜)|V001 大白菜 kg 12|F001 苹果 kg 6", Food + "(酱菜)|S001 榨菜 袋 10",
-            Food + "(豆制品)|T001 老豆腐 kg 5", Food + "(杂粮)|S004 木耳 袋 2", Food + "(杂粮)|Y001 矿泉水 箱 2", Food + "(包装蔬菜)|Z001 冻虾仁 袋 3", Food + "(其他)|Q001 保鲜膜 卷 1")]
+            Food + "(豆制品)|T001 老豆腐 kg 5", Food + "(杂粮)|S004 木耳 袋 2", Food + "(饮料乳品)|Y001 矿泉水 箱 2", Food + "(包装蔬菜)|Z001 冻虾仁 袋 3", Food + "(其他)|Q001 保鲜膜 卷 1")]
         // E6: each ticked order is reprinted alone, by its store's split (K000497 nine ways, K000498 six ways, no suffix).
         [InlineData("E6", "51001", "btnSingleBuDa", "E1003,E1005",
             Supplier + "|单号：E1003|V001 大白菜 kg 12|F001 苹果 kg 6", Supplier + "|S001 榨菜 袋 10", Supplier + "|T001 老豆腐 kg 5",

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using NPOI.HSSF.UserModel;
@@ -126,13 +127,15 @@ namespace WmsApp.Tests
             Assert.Contains("\n2 水果 F001 苹果 一级 kg 7.5\n", jobs[0]);
         }
 
-        [Fact]
-        public void ExportWritesTheLinesOfTheDatesToTheXlsChosenWithStore7ALast()
+        /// <summary>Exports the lines of 2024-09-01 and 02 to path through the save dialog, from the server at serverUrl (null: config.xml's); returns the messages shown.</summary>
+        private static List<string> Export(string path, string serverUrl)
         {
-            string path = Path.Combine(Path.GetTempPath(), "torrofen-export-" + Guid.NewGuid().ToString("N") + ".xls");
-            List<string> messages;
             using (var form = Open<TorrofenSendPrintForm>("52000"))
             {
+                if (serverUrl != null)
+                {
+                    typeof(TorrofenSendPrintForm).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new WmsSDK.WmsClient(serverUrl));
+                }
                 // The dates' boxes stay unticked: the export takes both dates anyway.
                 Find<DateTimePicker>(form, "dtBegin").Value = new DateTime(2024, 9, 1);
                 Find<DateTimePicker>(form, "dtEnd").Value = new DateTime(2024, 9, 2);
@@ -147,10 +150,27 @@ namespace WmsApp.Tests
                     }
                 };
                 timer.Start();
-                messages = Click(form, "btnExport");
+                var messages = Click(form, "btnExport");
                 timer.Dispose();
+                return messages;
             }
-            Assert.Equal(new[] { "导出成功" }, messages);
+        }
+
+        [Fact]
+        public void ExportTheServerFailsShowsTheErrorAndWritesNoFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "torrofen-export-" + Guid.NewGuid().ToString("N") + ".xls");
+            var messages = Export(path, "http://127.0.0.1:1/");
+            Assert.Single(messages);
+            Assert.NotEqual("导出成功", messages[0]);
+            Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public void ExportWritesTheLinesOfTheDatesToTheXlsChosenWithStore7ALast()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "torrofen-export-" + Guid.NewGuid().ToString("N") + ".xls");
+            Assert.Equal(new[] { "导出成功" }, Export(path, null));
             List<string[]> rows;
             using (var file = File.OpenRead(path))
             {
