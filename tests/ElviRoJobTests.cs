@@ -64,51 +64,51 @@ namespace WmsApp.Tests
         }
 
         [Theory]
-        // E4: store K000465 gets one note per top category (10, 11, 12, the rest), the unshipped 豆芽 on none;
+        // Store K000465 gets one note per top category (10, 11, 12, the rest), the unshipped 豆芽 on none;
         // store K000497 one per group of second categories.
-        [InlineData("E4", "51001", "btnPrint", "E1001,E1003",
+        [InlineData("51001", "btnPrint", "E1001,E1003",
             Food + "(果蔬类)|单号：E1001|类别：果蔬类|V001 大白菜 kg 20|V003 西红柿 kg 10|F001 苹果 kg 8",
             Food + "(蛋奶类)|D001 鸡蛋 kg 15", Food + "(水产肉类)|M001 猪肉(前腿) kg 12", Food + "(其他类)|R001 定制大米 袋 2",
             Food + "(定制米面油)|单号：E1003|R001 定制大米 袋 3", Food + "(水果蔬菜包装蔬菜)|V001 大白菜 kg 12|F001 苹果 kg 6", Food + "(酱菜)|S001 榨菜 袋 10",
             Food + "(豆制品)|T001 老豆腐 kg 5", Food + "(杂粮)|S004 木耳 袋 2", Food + "(饮料乳品)|Y001 矿泉水 箱 2", Food + "(包装蔬菜)|Z001 冻虾仁 袋 3", Food + "(其他)|Q001 保鲜膜 卷 1")]
-        // E6: each ticked order is reprinted alone, by its store's split (K000497 nine ways, K000498 six ways, no suffix).
-        [InlineData("E6", "51001", "btnSingleBuDa", "E1003,E1005",
+        // Each ticked order is reprinted alone, by its store's split (K000497 nine ways, K000498 six ways, no suffix).
+        [InlineData("51001", "btnSingleBuDa", "E1003,E1005",
             Supplier + "|单号：E1003|V001 大白菜 kg 12|F001 苹果 kg 6", Supplier + "|S001 榨菜 袋 10", Supplier + "|T001 老豆腐 kg 5",
             Supplier + "|R001 定制大米 袋 3|S004 木耳 袋 2", Supplier + "|Y001 矿泉水 箱 2", Supplier + "|Z001 冻虾仁 袋 3", Supplier + "|Q001 保鲜膜 卷 1",
             Supplier + "|单号：E1005|V002 土豆 kg 5|Z001 冻虾仁 袋 2", Supplier + "|单号：E1005|S003 生抽 瓶 2")]
-        // E6 for 51005: one note, every line with its planned quantity (茄子 planned but not shipped, 矿泉水 not received).
-        [InlineData("E6", "51005", "btnSingleBuDa", "E5001",
+        // For 51005: one note, every line with its planned quantity (茄子 planned but not shipped, 矿泉水 not received).
+        [InlineData("51005", "btnSingleBuDa", "E5001",
             "示例商贸集团配送单|单号：E5001|L001 一次性手套 盒 2|L002 垃圾袋 卷 3|D003 纯牛奶 箱 2|Y001 矿泉水 箱 1|V001 大白菜 kg 10|M001 猪肉(前腿) kg 5|V009 茄子 kg 4")]
-        // E7: the orders of one store and day merged, same goods summed, K000498's six-way split.
-        [InlineData("E7", "51001", "btnMerge", "E1004,E1005",
+        // The orders of one store and day merged, same goods summed, K000498's six-way split.
+        [InlineData("51001", "btnMerge", "E1004,E1005",
             Food + "|单号：E1004,E1005|R002 面粉 袋 4|R003 大豆油 桶 2|V002 土豆 kg 15|Z001 冻虾仁 袋 2",
             Food + "|S002 食盐 袋 3|S003 生抽 瓶 2", Food + "|T002 速冻水饺 袋 5", Food + "|T001 老豆腐 kg 4", Food + "|Q001 保鲜膜 卷 2")]
-        // E7 for 51005: low-value goods, partner-sent goods and the rest on three notes; unshipped 茄子 dropped.
-        [InlineData("E7", "51005", "btnMerge", "E5001,E5002",
+        // For 51005: low-value goods, partner-sent goods and the rest on three notes; unshipped 茄子 dropped.
+        [InlineData("51005", "btnMerge", "E5001,E5002",
             "示例商贸公司配送单-低值易耗|单号：E5001,E5002|类别：低值易耗|L001 一次性手套 盒 3|L002 垃圾袋 卷 3",
             "示例商贸公司配送单-直送|D003 纯牛奶 箱 3|Y001 矿泉水 箱 1", "示例商贸公司配送单-仓送|V001 大白菜 kg 15|M001 猪肉(前腿) kg 5")]
-        // E8: merged reprint from received quantities, one note per category name.
-        [InlineData("E8", "51001", "btnBuDaMerge", "E1001,E1002",
+        // Merged reprint from received quantities, one note per category name.
+        [InlineData("51001", "btnBuDaMerge", "E1001,E1002",
             Supplier + "(果蔬类)|单号：E1001,E1002|V001 大白菜 kg 30|V003 西红柿 kg 10|F001 苹果 kg 8", Supplier + "(蛋奶类)|D001 鸡蛋 kg 20",
             Supplier + "(水产肉类)|M001 猪肉(前腿) kg 12|M003 鸡腿 kg 6", Supplier + "(粮油类)|R001 定制大米 袋 2", Supplier + "(调味品)|S002 食盐 袋 3")]
-        // E8 for 51005: the same three splits from received quantities; 矿泉水 (received 0) is dropped.
-        [InlineData("E8", "51005", "btnBuDaMerge", "E5001,E5002",
+        // For 51005: the same three splits from received quantities; 矿泉水 (received 0) is dropped.
+        [InlineData("51005", "btnBuDaMerge", "E5001,E5002",
             "示例公司配送单-低值易耗|单号：E5001,E5002|L001 一次性手套 盒 3|L002 垃圾袋 卷 3", "示例公司配送单-直送|D003 纯牛奶 箱 3",
             "示例公司配送单-仓送|V001 大白菜 kg 15|M001 猪肉(前腿) kg 5")]
-        // E9: one A4 summary of the group and day, each second category led by its total.
-        [InlineData("E9", "51001", "btnHuiZongA4", "E1001,E1002",
+        // One A4 summary of the group and day, each second category led by its total.
+        [InlineData("51001", "btnHuiZongA4", "E1001,E1002",
             "2024-09-02示例教育集团|果蔬类-蔬菜(合计) --- --- 40|V001 大白菜 kg 30|V003 西红柿 kg 10|V008 豆芽 kg 0|果蔬类-水果(合计) --- --- 8|F001 苹果 kg 8"
             + "|蛋奶类-蛋类(合计) --- --- 20|D001 鸡蛋 kg 20|M001 猪肉(前腿) kg 12|水产肉类-禽肉(合计) --- --- 6|M003 鸡腿 kg 6|R001 定制大米 袋 2|S002 食盐 袋 3")]
-        // E9 for 51005: shipped goods only, sorted by category name (in the invariant culture the tests run in).
-        [InlineData("E9", "51005", "btnHuiZongA4", "E5001,E5002",
+        // For 51005: shipped goods only, sorted by category name (in the invariant culture the tests run in).
+        [InlineData("51005", "btnHuiZongA4", "E5001,E5002",
             "2024-09-02示例商贸集团|Y001 矿泉水 箱 1|L001 一次性手套 盒 3|L002 垃圾袋 卷 3|V001 大白菜 kg 15|M001 猪肉(前腿) kg 5|D003 纯牛奶 箱 3")]
-        // E10: the planned quantities (豆芽 5, none shipped), second categories in first-seen order.
-        [InlineData("E10", "51001", "btnPlanNumHuiZong", "E1001,E1002",
+        // The planned quantities (豆芽 5, none shipped), second categories in first-seen order.
+        [InlineData("51001", "btnPlanNumHuiZong", "E1001,E1002",
             "2024-09-02示例教育集团|V001 大白菜 kg 30|V003 西红柿 kg 10|V008 豆芽 kg 5|F001 苹果 kg 8|D001 鸡蛋 kg 20|M001 猪肉(前腿) kg 12|R001 定制大米 袋 2|M003 鸡腿 kg 6|S002 食盐 袋 3")]
-        public void JobPrintsTheNotesItsCodeComputes(string job, string customer, string button, string orders, params string[] notes)
+        public void JobPrintsTheNotesItsCodeComputes(string customer, string button, string orders, params string[] notes)
         {
             var jobs = Jobs(customer, button, orders, out var messages);
-            Assert.True(messages.Count == 0, job + ": " + string.Join(";", messages));
+            Assert.True(messages.Count == 0, button + ": " + string.Join(";", messages));
             AssertNotes(jobs, notes);
         }
 
