@@ -161,7 +161,7 @@ namespace WmsApp
         /// </summary>
         private void cbPrinter_SelectedIndexChanged(object sender, EventArgs e)
         {
-            SaveConfig(cbPrinter.Text.ToString(), "obprint");
+            SaveConfig(cbPrinter.Text, "obprint");
         }
 
         /// <summary>

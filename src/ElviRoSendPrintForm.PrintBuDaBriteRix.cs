@@ -38,11 +38,9 @@ namespace WmsApp
                 var model = bm.result;
 
                 bm.result.remark = "示例商贸集团配送单";
-                // upList is the same list as details, so it already holds the copied quantities.
-                var upList = details;
                 // Refuses to print only when every line is zero; one non-zero line is enough. An
                 // empty list also passes this test and is refused.
-                if (upList.Where(p => p.customerReceiveNum == 0).Count() == upList.Count())
+                if (details.Where(p => p.customerReceiveNum == 0).Count() == details.Count())
                 {
                     MessageBox.Show("订单发运数量量为0，禁止打印");
                     return;
@@ -68,7 +66,7 @@ namespace WmsApp
 
                 outBoundPrint.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
 
-                var arr = OutBoundHelper.ToPrintMelroToLandeNoArrFromList(upList);
+                var arr = OutBoundHelper.ToPrintMelroToLandeNoArrFromList(details);
                 outBoundPrint.Body1 = OutBoundHelper.BuildPrintMelroToBody(arr);
 
                 outBoundPrint.Bottom = OutBoundHelper.BuildMelroTo(model.priority, bm.result.companyAddress, UserInfo.RealName, model);

@@ -14,9 +14,7 @@ using WmsSDK.Model;
 using WmsSDK.Request;
 using WmsSDK.Response;
 using ZXing;
-using CM_BarcodeEncoder = ZXing.Common.BitMatrix;
 using System.Drawing.Printing;
-using WmsApp;
 
 namespace WmsApp
 {

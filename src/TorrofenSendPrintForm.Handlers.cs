@@ -68,7 +68,7 @@ namespace WmsApp
                         btyqlist = btyqlist.OrderBy(p => p.customerSkuCode).ToList();
                         OutBoundPrint printer;
 
-                        printer = printer = new OutBoundPrint(false, new Margins(10, 5, 1, 1), new PaperSize("Custom", 837, 550), 7);
+                        printer = new OutBoundPrint(false, new Margins(10, 5, 1, 1), new PaperSize("Custom", 837, 550), 7);
                         Image imgs = Resources.torrofen;
                         printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgs);
                         printer.Header = OutBoundHelper.BuildTorrofenHeader(taskCode, DmodelBd);
@@ -169,7 +169,7 @@ namespace WmsApp
                     }
                     OutBoundPrint printerBd;
 
-                    printerBd = printerBd = new OutBoundPrint(false, new Margins(10, 5, 1, 1), new PaperSize("Custom", 900, 550), 7);
+                    printerBd = new OutBoundPrint(false, new Margins(10, 5, 1, 1), new PaperSize("Custom", 900, 550), 7);
 
                     Image imgBd = Resources.torrofen;
                     printerBd.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgBd);
@@ -325,7 +325,7 @@ namespace WmsApp
         {
             // Every change of printer is written straight away to config.xml under the key
             // "obprint".
-            SaveConfig(cbPrinter.Text.ToString(), "obprint");
+            SaveConfig(cbPrinter.Text, "obprint");
         }
         /// <summary>
         /// Returns the value attribute of the first config element whose key matches, or "" when no

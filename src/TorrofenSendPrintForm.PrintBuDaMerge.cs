@@ -1,5 +1,3 @@
-#define RELEASE
-
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,10 +39,6 @@ namespace WmsApp
 
 			if (!response.IsError)
 			{
-				// The joined order numbers are built here but not read anywhere else in this
-				// method.
-				var str = string.Join(",", (IEnumerable<string>)orderNos);
-
 				// Only lines with a received quantity above zero are kept. Every branch below
 				// works from this filtered list.
 				List<ShipMentDetailVo> list = response.result.detailList.Where(p => p.customerReceiveNum > 0).ToList();

@@ -314,7 +314,7 @@ namespace WmsApp
                         }
 
                         string[,] goalArr = null;
-                        goalArr = goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
+                        goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                         // The 57 body builder is used with the 9-row layout for this store.
                         printer.Body1 = OutBoundHelper.BuildTorrofen57Body(goalArr);
                         printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
