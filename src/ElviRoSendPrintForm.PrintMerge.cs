@@ -14,19 +14,19 @@ public partial class ElviRoSendPrintForm : TabWindow
 {
 
     //批量打印
-    private void PrintMerge(string key, List<string> taskCodes, int printMode)
+    private void PrintMerge(string key, List<string> taskCodes, int printModel)
     {
         ElviRoOutBoundDetailMergePrintRequest request = new ElviRoOutBoundDetailMergePrintRequest();
         request.taskCodes = taskCodes;
-        OutBoundPrintDetailResponse client2 = client.Execute<OutBoundPrintDetailResponse>(request);
+        OutBoundPrintDetailResponse response = client.Execute<OutBoundPrintDetailResponse>(request);
 
 
         // When the response is an error, nothing is printed and its message is shown.
-        if (!client2.IsError)
+        if (!response.IsError)
         {
-            if (printMode == 1)
+            if (printModel == 1)
             {
-                foreach (var item2 in client2.result.detailList)
+                foreach (var item2 in response.result.detailList)
                 {
                     // In this print mode the planned quantity replaces the shipped quantity before
                     // the zero filter runs. So planned quantity decides which lines survive and
@@ -35,11 +35,11 @@ public partial class ElviRoSendPrintForm : TabWindow
                 }
             }
             //过滤发运量为0的信息
-            var detailList = client2.result.detailList.Where(p => p.deliveryNum > 0).ToList();
-            OutBoundPrintModel model = client2.result;
-            // model and client2.result are the same object, so this remark also reaches every
+            var detailList = response.result.detailList.Where(p => p.deliveryNum > 0).ToList();
+            OutBoundPrintModel model = response.result;
+            // model and response.result are the same object, so this remark also reaches every
             // header built from model below. It also prefixes every barcode text.
-            client2.result.remark = "示例食品科技有限公司配送单";
+            response.result.remark = "示例食品科技有限公司配送单";
             // The key must contain an '@'. The part after the first '@' is the customer code used
             // by the first three branches. The branches after them match on model.storedCode
             // instead. A key without '@' throws IndexOutOfRangeException here.
@@ -63,12 +63,12 @@ public partial class ElviRoSendPrintForm : TabWindow
                     // PaperSize and Margins are in hundredths of an inch. 827 x 1100 is about 8.27
                     // x 11 in, with 0.1 in side margins and 0.01 in top and bottom margins.
                     OutBoundPrint printDocument = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(果蔬类)");
+                    printDocument.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(果蔬类)");
                     printDocument.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, "果蔬类");
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos);
                     printDocument.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                     printDocument.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument.Footer = OutBoundHelper.BuildFooter();
                     printDocument.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument.PrintElviRo();
@@ -76,12 +76,12 @@ public partial class ElviRoSendPrintForm : TabWindow
                 if (ShipMentDetailVos2 != null && ShipMentDetailVos2.Count > 0)
                 {
                     OutBoundPrint printDocument = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(水产肉类)");
+                    printDocument.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(水产肉类)");
                     printDocument.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, "水产肉类");
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos2);
                     printDocument.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                     printDocument.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument.Footer = OutBoundHelper.BuildFooter();
                     printDocument.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument.PrintElviRo();
@@ -89,12 +89,12 @@ public partial class ElviRoSendPrintForm : TabWindow
                 if (ShipMentDetailVos3 != null && ShipMentDetailVos3.Count > 0)
                 {
                     OutBoundPrint printDocument = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(其他)");
+                    printDocument.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(其他)");
                     printDocument.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, "其他");
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos3);
                     printDocument.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                     printDocument.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument.Footer = OutBoundHelper.BuildFooter();
                     printDocument.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument.PrintElviRo();
@@ -115,12 +115,12 @@ public partial class ElviRoSendPrintForm : TabWindow
                 if (ShipMentDetailVos != null && ShipMentDetailVos.Count > 0)
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(果蔬类)");
+                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(果蔬类)");
                     printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, "果蔬类");
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos);
                     printDocument1.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -129,12 +129,12 @@ public partial class ElviRoSendPrintForm : TabWindow
                 if (ShipMentDetailVos2 != null && ShipMentDetailVos2.Count > 0)
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(其他)");
+                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(其他)");
                     printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, "其他");
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos2);
                     printDocument1.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -152,7 +152,7 @@ public partial class ElviRoSendPrintForm : TabWindow
                 // told and nothing is printed.
                 if (detailListUpdate.Where(p => p.deliveryNum == 0).Count() == detailListUpdate.Count)
                 {
-                    MessageBox.Show(client2.result.storedName + "发运量为0,禁止打印");
+                    MessageBox.Show(response.result.storedName + "发运量为0,禁止打印");
                     return;
                 }
                                  
@@ -165,19 +165,19 @@ public partial class ElviRoSendPrintForm : TabWindow
                 if (model.billType == 2)
                 {
                     printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 10);
-                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark);
+                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark);
                     printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model);
                 }
                 else
                 {
                     printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark);
+                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark);
                     printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model);
                 }
                 string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(detailListUpdate);
                 printDocument1.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                 printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                 printDocument1.Footer = OutBoundHelper.BuildFooter();
                 printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                 printDocument1.PrintElviRo();
@@ -208,13 +208,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                     // and header with no category label. The notes differ only in their rows.
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -224,13 +224,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos2);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -240,13 +240,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos3);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -256,13 +256,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos4);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -272,13 +272,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos5);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -288,13 +288,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos6);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -331,13 +331,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -347,13 +347,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos2);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -363,13 +363,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos3);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -379,13 +379,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos4);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -395,13 +395,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos5);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -411,13 +411,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos6);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -428,13 +428,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos7);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -445,13 +445,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos8);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -462,13 +462,13 @@ public partial class ElviRoSendPrintForm : TabWindow
                 {
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25)
                     {
-                        BarCode = OutBoundHelper.BuildBarCode(client2.result.remark),
+                        BarCode = OutBoundHelper.BuildBarCode(response.result.remark),
                         Header = OutBoundHelper.BuildMelroToHeader(ids1, model),
                         MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader()
                     };
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos9);
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -481,7 +481,7 @@ public partial class ElviRoSendPrintForm : TabWindow
             {
                 var ids1 = string.Join(",", taskCodes);
                 OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark);
+                printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark);
                 printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model);
                 // OrderBy is stable, so lines with equal categoryCode keep the server's order. The
                 // default string comparison orders by text, not number. "9" therefore sorts after
@@ -489,7 +489,7 @@ public partial class ElviRoSendPrintForm : TabWindow
                 string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(detailList.OrderBy(p => p.categoryCode).ToList());
                 printDocument1.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                 printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                 printDocument1.Footer = OutBoundHelper.BuildFooter();
                 printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                 printDocument1.PrintElviRo();
@@ -500,24 +500,24 @@ public partial class ElviRoSendPrintForm : TabWindow
             else if (model.storedCode == "CL_NO20231204165549105433_K000250" || model.storedCode == "CL_NO20231204165549105433_K000249")
             {
                 //分单打印
-                foreach (var printModel in detailList.Select(p => p.twoCategoryName).Distinct().ToList())
+                foreach (var twoCategoryName in detailList.Select(p => p.twoCategoryName).Distinct().ToList())
                 {
                     //将detailList集合按照类型进行打印    类型 twoCategoryName
-                    List<ShipMentDetailVo> ShipMentDetailVos = detailList.Where(p => p.twoCategoryName == printModel).ToList();
+                    List<ShipMentDetailVo> ShipMentDetailVos = detailList.Where(p => p.twoCategoryName == twoCategoryName).ToList();
                     //发运量全部为0时禁止打印
                     if (ShipMentDetailVos.Where(p => p.deliveryNum == 0).Count() == ShipMentDetailVos.Count)
                     {
-                        MessageBox.Show(client2.result.storedName + "发运量为0,禁止打印");
+                        MessageBox.Show(response.result.storedName + "发运量为0,禁止打印");
                         return;
                     }
                     var ids1 = string.Join(",", taskCodes);
                     OutBoundPrint printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(" + printModel + ")");
-                    printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, printModel);
+                    printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(" + twoCategoryName + ")");
+                    printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, twoCategoryName);
                     string[,] printTable = OutBoundHelper.ToPrintMelroToArrFromList(ShipMentDetailVos);
                     printDocument1.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
                     printDocument1.Body1 = OutBoundHelper.BuildPrintMelroToBody(printTable);
-                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                    printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     printDocument1.PrintDocument.PrinterSettings.PrinterName = this.cbPrinter.Text;
                     printDocument1.PrintElviRo();
@@ -529,28 +529,28 @@ public partial class ElviRoSendPrintForm : TabWindow
             else
             {
                 //分单打印
-                foreach (var printModel in detailList.Select(p => p.categoryName).Distinct().ToList())
+                foreach (var categoryName in detailList.Select(p => p.categoryName).Distinct().ToList())
                 {
                     //将detailList集合按照类型进行打印    类型 categoryName
-                    List<ShipMentDetailVo> ShipMentDetailVos = detailList.Where(p => p.categoryName == printModel).ToList();
+                    List<ShipMentDetailVo> ShipMentDetailVos = detailList.Where(p => p.categoryName == categoryName).ToList();
 
                     #region 特殊处理
                     // This rewrites the shared remark on each pass. The text then stays set for
                     // all later categories and for the barcode and header built from model.
                     if (model.storedCode == "CL_NO20230824095735431522_K000018")
                     {
-                        client2.result.remark = "示例小学(食堂)学生";
+                        response.result.remark = "示例小学(食堂)学生";
                     }
                     if (model.storedCode == "CL_NO20230824095735431522_K000017")
                     {
-                        client2.result.remark = "示例小学(食堂)老师";
+                        response.result.remark = "示例小学(食堂)老师";
                     }
                     #endregion
 
                     //发运量全部为0时禁止打印
                     if (ShipMentDetailVos.Where(p => p.deliveryNum == 0).Count() == ShipMentDetailVos.Count)
                     {
-                        MessageBox.Show(client2.result.storedName + "发运量为0,禁止打印");
+                        MessageBox.Show(response.result.storedName + "发运量为0,禁止打印");
                         return;
                     }
                     var ids1 = string.Join(",", taskCodes);
@@ -563,14 +563,14 @@ public partial class ElviRoSendPrintForm : TabWindow
                         if (model.storedCode == "CL_NO20231030135212785310_K000222" || model.storedCode == "CL_NO20231030135212785310_K000367" || model.storedCode == "CL_NO20231030134902466277_K000221" || model.storedCode == "CL_NO20231030134902466277_K000337")
                         {
                             printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 17);
-                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(" + printModel + ")");
-                            printDocument1.Header = OutBoundHelper.BuildVelvaNorHeader(ids1, model, printModel);
+                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(" + categoryName + ")");
+                            printDocument1.Header = OutBoundHelper.BuildVelvaNorHeader(ids1, model, categoryName);
                         }
                         else
                         {
                             printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 10);
-                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(" + printModel + ")");
-                            printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, printModel);
+                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(" + categoryName + ")");
+                            printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, categoryName);
                         }
                     }
                     else
@@ -580,14 +580,14 @@ public partial class ElviRoSendPrintForm : TabWindow
                             // The top margin of 100 is one inch. These two stores also pass 20
                             // instead of 25 as the last constructor argument.
                             printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 100, 1), new PaperSize("Custom", 827, 1100), 20);
-                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(" + printModel + ")");
-                            printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, printModel);
+                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(" + categoryName + ")");
+                            printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, categoryName);
                         }
                         else
                         {
                             printDocument1 = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
-                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(client2.result.remark + "(" + printModel + ")");
-                            printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, printModel);
+                            printDocument1.BarCode = OutBoundHelper.BuildBarCode(response.result.remark + "(" + categoryName + ")");
+                            printDocument1.Header = OutBoundHelper.BuildMelroToHeader(ids1, model, categoryName);
                         }
                     }
 
@@ -759,21 +759,21 @@ public partial class ElviRoSendPrintForm : TabWindow
                     // although its body uses the standard layout.
                     if (model.storedCode == "CL_NO20231030135212785310_K000222" || model.storedCode == "CL_NO20231030135212785310_K000367" || model.storedCode == "CL_NO20231030134902466277_K000221" || model.storedCode == "CL_NO20230831112737399506_K000069" || model.storedCode == "CL_NO20231030134902466277_K000337")
                     {
-                        printDocument1.Bottom = OutBoundHelper.BuildMelroToVelvaNor(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                        printDocument1.Bottom = OutBoundHelper.BuildMelroToVelvaNor(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     }
                     else if (model.storedCode == "CL_NO20231226153835111572_K000297" || model.storedCode == "CL_NO20231226153835111572_K000298")
                     {
                         // The last argument is a fixed contact line printed in the bottom block
                         // for these two stores.
-                        printDocument1.Bottom = OutBoundHelper.BuildMelroToTwo(model.priority, client2.result.companyAddress, UserInfo.RealName, model, "示例联系人(13800000000) ");
+                        printDocument1.Bottom = OutBoundHelper.BuildMelroToTwo(model.priority, response.result.companyAddress, UserInfo.RealName, model, "示例联系人(13800000000) ");
                     }
                     else if (model.storedCode == "CL_NO20231222162834295779_K000293" || model.storedCode == "CL_NO20231222162834295779_K000294")
                     {
-                        printDocument1.Bottom = OutBoundHelper.BuildMelroToZenleTia(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                        printDocument1.Bottom = OutBoundHelper.BuildMelroToZenleTia(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     }
                     else
                     {
-                        printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, client2.result.companyAddress, UserInfo.RealName, model);
+                        printDocument1.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
                     }
                     printDocument1.Footer = OutBoundHelper.BuildFooter();
                     // The printer is taken from the combo box text at print time, so every note in
@@ -786,7 +786,7 @@ public partial class ElviRoSendPrintForm : TabWindow
         }
         else
         {
-            MessageBox.Show(client2.message);
+            MessageBox.Show(response.message);
         }
     }
 }
