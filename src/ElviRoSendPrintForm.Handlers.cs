@@ -193,9 +193,9 @@ namespace WmsApp
         }
         /// <summary>
         /// Updates only an existing &lt;config&gt; entry; an unknown key adds nothing, but the file
-        /// is still saved. The first parameter is the value to store, whatever its name says.
+        /// is still saved. The first parameter is the value to store.
         /// </summary>
-        private void SaveConfig(string ConnenctionString, string strKey)
+        private void SaveConfig(string value, string strKey)
         {
             XmlDocument doc = new XmlDocument();
             string path = Application.StartupPath + "\\config.xml";
@@ -207,7 +207,7 @@ namespace WmsApp
                 {
                     if (elemList[i].Attributes["key"].Value == strKey)
                     {
-                        elemList[i].Attributes["value"].Value = ConnenctionString;
+                        elemList[i].Attributes["value"].Value = value;
                         break;
                     }
                 }

@@ -25,19 +25,19 @@ namespace WmsApp
             req.orderNo = taskCode;
             req.printMan = UserInfo.UserName;
             req.updateUser = UserInfo.UserName;
-            var bm = client.Execute<OutBoundPrintDetailResponse>(req);
-            if (!bm.IsError)
+            var response = client.Execute<OutBoundPrintDetailResponse>(req);
+            if (!response.IsError)
             {
-                List<ShipMentDetailVo> details = bm.result.detailList;
+                List<ShipMentDetailVo> details = response.result.detailList;
                 foreach (var d in details)
                 {
                     // The received quantity is overwritten with the planned quantity before
                     // printing.
                     d.customerReceiveNum = d.planNum;
                 }
-                var model = bm.result;
+                var model = response.result;
 
-                bm.result.remark = "示例商贸集团配送单";
+                response.result.remark = "示例商贸集团配送单";
                 // Refuses to print only when every line is zero; one non-zero line is enough. An
                 // empty list also passes this test and is refused.
                 if (details.Where(p => p.customerReceiveNum == 0).Count() == details.Count())
@@ -61,7 +61,7 @@ namespace WmsApp
 
 
                 var barCodeImage = BarCode.Code128Rendering.GetCodeAorBImg(taskCode, 70, 1, true);
-                outBoundPrint.BarCode = OutBoundHelper.BuildBarCode(bm.result.remark, 1, barCodeImage);
+                outBoundPrint.BarCode = OutBoundHelper.BuildBarCode(response.result.remark, 1, barCodeImage);
                 outBoundPrint.Header = OutBoundHelper.BuildMelroToHeader(taskCode, model, "");
 
                 outBoundPrint.MultiHeader1 = OutBoundHelper.BuildPrintMelroToHeader();
@@ -69,7 +69,7 @@ namespace WmsApp
                 var arr = OutBoundHelper.ToPrintMelroToLandeNoArrFromList(details);
                 outBoundPrint.Body1 = OutBoundHelper.BuildPrintMelroToBody(arr);
 
-                outBoundPrint.Bottom = OutBoundHelper.BuildMelroTo(model.priority, bm.result.companyAddress, UserInfo.RealName, model);
+                outBoundPrint.Bottom = OutBoundHelper.BuildMelroTo(model.priority, response.result.companyAddress, UserInfo.RealName, model);
 
                 outBoundPrint.Footer = OutBoundHelper.BuildFooter();
 
@@ -81,7 +81,7 @@ namespace WmsApp
             }
             else
             {
-                MessageBox.Show(bm.message);
+                MessageBox.Show(response.message);
             }
 
         }

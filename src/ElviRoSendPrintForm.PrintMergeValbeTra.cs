@@ -54,7 +54,7 @@ namespace WmsApp
                 }
                 // Joins the task codes for the slip header. For example, tasks "A" and "B" give
                 // "A,B".
-                string userName = string.Join(",", taskCodes);
+                string orderNos = string.Join(",", taskCodes);
 
                
                 // The three filters split the list completely: code "19", then partner flag 1,
@@ -77,7 +77,7 @@ namespace WmsApp
                 new OutBoundPrint(false,
                     new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 10);
                         print1.BarCode = OutBoundHelper.BuildBarCode(result.result.remark + "-低值易耗", 1);
-                        print1.Header = OutBoundHelper.BuildMelroToHeader(userName, shipment, "低值易耗");
+                        print1.Header = OutBoundHelper.BuildMelroToHeader(orderNos, shipment, "低值易耗");
                     }
                     else
                     {
@@ -85,7 +85,7 @@ namespace WmsApp
                 new OutBoundPrint(false,
                     new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
                         print1.BarCode = OutBoundHelper.BuildBarCode(result.result.remark + "-低值易耗", 1);
-                        print1.Header = OutBoundHelper.BuildMelroToHeader(userName, shipment, "低值易耗");
+                        print1.Header = OutBoundHelper.BuildMelroToHeader(orderNos, shipment, "低值易耗");
                     }
                     string[,] multi1 = OutBoundHelper.ToPrintValbeTraArrFromList(detail1List);
                     print1.MultiHeader1 = OutBoundHelper.BuildPrintValbeTraHeader();
@@ -110,7 +110,7 @@ namespace WmsApp
                 new OutBoundPrint(false,
                     new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 10);
                         print1.BarCode = OutBoundHelper.BuildBarCode(result.result.remark + "-直送", 1);
-                        print1.Header = OutBoundHelper.BuildMelroToHeader(userName, shipment, "直送");
+                        print1.Header = OutBoundHelper.BuildMelroToHeader(orderNos, shipment, "直送");
                     }
                     else
                     {
@@ -118,7 +118,7 @@ namespace WmsApp
                 new OutBoundPrint(false,
                     new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
                         print1.BarCode = OutBoundHelper.BuildBarCode(result.result.remark + "-直送", 1);
-                        print1.Header = OutBoundHelper.BuildMelroToHeader(userName, shipment, "直送");
+                        print1.Header = OutBoundHelper.BuildMelroToHeader(orderNos, shipment, "直送");
                     }
                     string[,] multi1 = OutBoundHelper.ToPrintValbeTraArrFromList(detail2List);
                     print1.MultiHeader1 = OutBoundHelper.BuildPrintValbeTraHeader();
@@ -140,7 +140,7 @@ namespace WmsApp
                 new OutBoundPrint(false,
                     new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 10);
                         print1.BarCode = OutBoundHelper.BuildBarCode(result.result.remark + "-仓送", 1);
-                        print1.Header = OutBoundHelper.BuildMelroToHeader(userName, shipment, "仓送");
+                        print1.Header = OutBoundHelper.BuildMelroToHeader(orderNos, shipment, "仓送");
                     }
                     else
                     {
@@ -148,7 +148,7 @@ namespace WmsApp
                 new OutBoundPrint(false,
                     new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 25);
                         print1.BarCode = OutBoundHelper.BuildBarCode(result.result.remark + "-仓送", 1);
-                        print1.Header = OutBoundHelper.BuildMelroToHeader(userName, shipment, "仓送");
+                        print1.Header = OutBoundHelper.BuildMelroToHeader(orderNos, shipment, "仓送");
                     }
                     string[,] multi1 = OutBoundHelper.ToPrintValbeTraArrFromList(detail3List);
                     print1.MultiHeader1 = OutBoundHelper.BuildPrintValbeTraHeader();

@@ -359,7 +359,7 @@ namespace WmsApp
         /// Only the first matching element is updated. If the key is absent, the file is written
         /// back unchanged.
         /// </summary>
-        private void SaveConfig(string ConnenctionString, string strKey)
+        private void SaveConfig(string value, string strKey)
         {
             XmlDocument xd = new XmlDocument();
             xd.XmlResolver = null;
@@ -372,7 +372,7 @@ namespace WmsApp
                 {
                     if (xnl[i].Attributes["key"].Value == strKey)
                     {
-                        xnl[i].Attributes["value"].Value = ConnenctionString;
+                        xnl[i].Attributes["value"].Value = value;
                         break;
                     }
                 }
