@@ -45,10 +45,10 @@ namespace WmsApp
                 // all-zero checks only stop printing when no lines remain, because 0 matching
                 // lines equals a count of 0.
                 List<ShipMentDetailVo> data = response.result.detailList.Where(p => p.deliveryNum > 0).ToList();
-                var printModel1 = response.result;
-                if (printModel1.billType == 2)
+                var model = response.result;
+                if (model.billType == 2)
                 {
-                    if (printModel1.storedCode == "65adc766dc4be" || printModel1.storedCode == "66162be071f4d")
+                    if (model.storedCode == "65adc766dc4be" || model.storedCode == "66162be071f4d")
                     {
                         // One note is printed for each distinct label, category and second-level
                         // category, so each group starts its own page numbering and totals. A
@@ -59,19 +59,19 @@ namespace WmsApp
                             // The title is assigned step by step, and the last matching assignment
                             // wins. The label is checked on the response, but the text appended is
                             // the group's label.
-                            if (!string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                            if (!string.IsNullOrWhiteSpace(model.orderLabel))
                             {
                                 response.result.remark = "示范餐饮集团 配送单 " + groupItem.Key.orderLabel;
                             }
                             // For this store, any label text set above is replaced.
-                            if (printModel1.storedCode == "66162be071f4d")
+                            if (model.storedCode == "66162be071f4d")
                             {
                                 response.result.remark = "示范餐饮集团 配送单 ";
                             }
                             List<ShipMentDetailVo> printData = data.Where(p => p.orderLabel == groupItem.Key.orderLabel && p.categoryCode == groupItem.Key.categoryCode && p.twoCategoryCode == groupItem.Key.twoCategoryCode).OrderBy(p => p.customerSkuCode).ToList();
                             if (printData.Where(p => p.deliveryNum == 0).Count() == printData.Count)
                             {
-                                MessageBox.Show($"{printModel1.storedName}发运量为0,禁止打印");
+                                MessageBox.Show($"{model.storedName}发运量为0,禁止打印");
                                 return;
                             }
                             // The last argument, 7, is the rows per page. It must match the
@@ -79,9 +79,9 @@ namespace WmsApp
                             OutBoundPrint printer = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 7);
                             Image imgLogo = Properties.Resources.torrofen;
                             printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgLogo);
-                            printer.Header = OutBoundHelper.BuildTorrofenHeader(printModel1.orderNo, printModel1);
+                            printer.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);
                             printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
-                            decimal totalCount = 0, totalWeight = 0;
+                            decimal totalCount = 0, pageAmount = 0;
                             List<ShipMentDetailVo> printList = new List<ShipMentDetailVo>();
                             decimal totalMoney = 0;
                             for (int i = 0; i < printData.Count; i++)
@@ -89,10 +89,8 @@ namespace WmsApp
                                 totalCount += printData[i].deliveryNum;
                                 // Each line amount is rounded to 2 decimals, away from zero,
                                 // before it is added. This keeps the page subtotal and the grand
-                                // total equal to the sum of the printed line amounts. Despite its
-                                // name, totalWeight holds the page's money subtotal and is written
-                                // to the amount field.
-                                totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                                // total equal to the sum of the printed line amounts.
+                                pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                                 printList.Add(printData[i]);
                                 totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
@@ -104,17 +102,17 @@ namespace WmsApp
                                 // 7.0) = 3 pages.
                                 if ((i + 1) % 6 == 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
+                                    printList.Add(subtotal);
                                     // Only the per-page quantity and amount are reset here.
                                     // totalMoney keeps running for the grand total passed to the
                                     // body and bottom builders.
-                                    totalWeight = 0;
+                                    pageAmount = 0;
                                     totalCount = 0;
                                 }
                                 // A trailing subtotal is added only when the last page is partly
@@ -123,19 +121,19 @@ namespace WmsApp
                                 // create an empty extra page.
                                 if (i + 1 == printData.Count && printData.Count % 6 != 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
+                                    printList.Add(subtotal);
                                 }
                             }
 
                             // The page count is taken from printList, which already includes the
                             // subtotal rows, not from the item count.
-                            double numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 7.0));
+                            double pageCount = Math.Ceiling(Convert.ToDouble((printList.Count) / 7.0));
 
                             for (int i = 0; i < printList.Count; i++)
                             {
@@ -150,24 +148,24 @@ namespace WmsApp
 
                                     // The goodsUnit column of the subtotal row is reused to print
                                     // "page n of N". Item rows keep their own unit.
-                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                                 }
                             }
                             string[,] goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                             printer.Body1 = OutBoundHelper.BuildTorrofenBody(goalArr);
-                            printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
+                            printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, model);
                             printer.Footer = null;
                             // The printer is taken from the combo box text on each pass, so a
                             // selection change affects later notes.
                             printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
                             // The page count is passed explicitly, so it must match what the row
                             // grouping produced.
-                            printer.PrintTorrofen((int)numClsf);
+                            printer.PrintTorrofen((int)pageCount);
 
                         }
                     }
-                    else if (printModel1.storedCode == "64dd756bebc20")
+                    else if (model.storedCode == "64dd756bebc20")
                     {
                         // This store gets two identical copies. Each pass rebuilds and prints the
                         // whole note.
@@ -183,43 +181,43 @@ namespace WmsApp
                             OutBoundPrint printer = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 7);
                             Image imgLogo = Properties.Resources.torrofen;
                             printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgLogo);
-                            printer.Header = OutBoundHelper.BuildTorrofenHeader(printModel1.orderNo, printModel1);
+                            printer.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);
                             printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
-                            decimal totalCount = 0, totalWeight = 0;
+                            decimal totalCount = 0, pageAmount = 0;
                             List<ShipMentDetailVo> printList = new List<ShipMentDetailVo>();
                             decimal totalMoney = 0;
                             for (int i = 0; i < printData.Count; i++)
                             {
                                 totalCount += printData[i].deliveryNum;
-                                totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                                pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                                 printList.Add(printData[i]);
                                 totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
                                 if ((i + 1) % 6 == 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
-                                    totalWeight = 0;
+                                    printList.Add(subtotal);
+                                    pageAmount = 0;
                                     totalCount = 0;
                                 }
                                 if (i + 1 == printData.Count && printData.Count % 6 != 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
+                                    printList.Add(subtotal);
                                 }
                             }
 
-                            double numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 7.0));
+                            double pageCount = Math.Ceiling(Convert.ToDouble((printList.Count) / 7.0));
 
                             for (int i = 0; i < printList.Count; i++)
                             {
@@ -227,28 +225,28 @@ namespace WmsApp
                                 {
                                     int pageNumber = (int)Math.Ceiling(Convert.ToDouble((i + 1) / 7.0));
 
-                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                                 }
                             }
                             string[,] goalArr = null;
                             goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                             printer.Body1 = OutBoundHelper.BuildTorrofenBody(goalArr);
-                            printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
+                            printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, model);
                             printer.Footer = null;
                             printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
-                            printer.PrintTorrofen((int)numClsf);
+                            printer.PrintTorrofen((int)pageCount);
 
                         }
 
 
                     }
-                    else if (printModel1.storedCode == "9A")
+                    else if (model.storedCode == "9A")
                     {
                         response.result.remark = "示范餐饮集团 配送单";
-                        if (!string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                        if (!string.IsNullOrWhiteSpace(model.orderLabel))
                         {
-                            response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel;
+                            response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel;
                         }
                         List<ShipMentDetailVo> printData = data.OrderBy(p => p.customerSkuCode).ToList();
                         if (printData.Where(p => p.deliveryNum == 0).Count() == printData.Count)
@@ -262,15 +260,15 @@ namespace WmsApp
                         OutBoundPrint printer = new OutBoundPrint(false, new Margins(10, 10, 0, 1), new PaperSize("Custom", 827, 550), 9);
                         Image imgLogo = Properties.Resources.torrofen;
                         printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgLogo);
-                        printer.Header = OutBoundHelper.BuildTorrofenHeader(printModel1.orderNo, printModel1);
+                        printer.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);
                         printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
-                        decimal totalCount = 0, totalWeight = 0;
+                        decimal totalCount = 0, pageAmount = 0;
                         List<ShipMentDetailVo> printList = new List<ShipMentDetailVo>();
                         decimal totalMoney = 0;
                         for (int i = 0; i < printData.Count; i++)
                         {
                             totalCount += printData[i].deliveryNum;
-                            totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                            pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                             printList.Add(printData[i]);
                             totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
@@ -278,29 +276,29 @@ namespace WmsApp
                             // 9-row printer.
                             if ((i + 1) % 8 == 0)
                             {
-                                var test = new ShipMentDetailVo()
+                                var subtotal = new ShipMentDetailVo()
                                 {
                                     customerGoodsName = "本页合计",
                                     deliveryNum = totalCount,
-                                    amount = totalWeight
+                                    amount = pageAmount
                                 };
-                                printList.Add(test);
-                                totalWeight = 0;
+                                printList.Add(subtotal);
+                                pageAmount = 0;
                                 totalCount = 0;
                             }
                             if (i + 1 == printData.Count && printData.Count % 8 != 0)
                             {
-                                var test = new ShipMentDetailVo()
+                                var subtotal = new ShipMentDetailVo()
                                 {
                                     customerGoodsName = "本页合计",
                                     deliveryNum = totalCount,
-                                    amount = totalWeight
+                                    amount = pageAmount
                                 };
-                                printList.Add(test);
+                                printList.Add(subtotal);
                             }
                         }
 
-                        double numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 9.0));
+                        double pageCount = Math.Ceiling(Convert.ToDouble((printList.Count) / 9.0));
 
                         for (int i = 0; i < printList.Count; i++)
                         {
@@ -308,7 +306,7 @@ namespace WmsApp
                             {
                                 int pageNumber = (int)Math.Ceiling(Convert.ToDouble((i + 1) / 9.0));
 
-                                printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                             }
                         }
@@ -317,54 +315,54 @@ namespace WmsApp
                         goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                         // The 57 body builder is used with the 9-row layout for this store.
                         printer.Body1 = OutBoundHelper.BuildTorrofen57Body(goalArr);
-                        printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
+                        printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, model);
                         printer.Footer = null;
                         printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
-                        printer.PrintTorrofen((int)numClsf);
+                        printer.PrintTorrofen((int)pageCount);
 
                     }
                     else
                     {
                         response.result.remark = "示范餐饮集团 配送单";
-                        if (!string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                        if (!string.IsNullOrWhiteSpace(model.orderLabel))
                         {
-                            response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel;
+                            response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel;
                         }
                         // For this store, the title for these two labels overrides the generic
                         // labelled title set just above.
-                        if (printModel1.storedCode == "105A" && !string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                        if (model.storedCode == "105A" && !string.IsNullOrWhiteSpace(model.orderLabel))
                         {
-                            if (printModel1.orderLabel == "老师")
+                            if (model.orderLabel == "老师")
                             {
                                 response.result.remark = "示范餐饮集团 配送单 职工--蔬果类";
                             }
-                            if (printModel1.orderLabel == "幼儿")
+                            if (model.orderLabel == "幼儿")
                             {
-                                response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel + "--蔬果类";
+                                response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel + "--蔬果类";
                             }
                         }
                         // For these stores, a labelled order gets the produce suffix. An empty
                         // label leaves the earlier title unchanged.
-                        if (printModel1.storedCode == "65dfe5f64ab42" || printModel1.storedCode == "141A" || printModel1.storedCode == "140A" || printModel1.storedCode == "139A" || printModel1.storedCode == "138A"
-                            || printModel1.storedCode == "137A" || printModel1.storedCode == "136A" || printModel1.storedCode == "134A" || printModel1.storedCode == "133A" || printModel1.storedCode == "135A"
-                            || printModel1.storedCode == "66a314fb8f378" || printModel1.storedCode == "66a314987ef01")
+                        if (model.storedCode == "65dfe5f64ab42" || model.storedCode == "141A" || model.storedCode == "140A" || model.storedCode == "139A" || model.storedCode == "138A"
+                            || model.storedCode == "137A" || model.storedCode == "136A" || model.storedCode == "134A" || model.storedCode == "133A" || model.storedCode == "135A"
+                            || model.storedCode == "66a314fb8f378" || model.storedCode == "66a314987ef01")
                         {
-                            if (!string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                            if (!string.IsNullOrWhiteSpace(model.orderLabel))
                             {
-                                response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel+ "--蔬果类";
+                                response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel+ "--蔬果类";
                             }
 
                         }
                         // Here the label is appended without a null or blank check, so an empty
                         // label gives just the suffix.
-                        if (printModel1.storedCode == "64dc69d365ca3")
+                        if (model.storedCode == "64dc69d365ca3")
                         {
-                            response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel + "果蔬";
+                            response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel + "果蔬";
                         }
                         // This branch is reached only when billType is 2 and the store code did
                         // not match the dedicated branch above. In that case the title is reset to
                         // the bare heading.
-                        if (printModel1.storedCode == "64dd756bebc20")
+                        if (model.storedCode == "64dd756bebc20")
                         {
                             response.result.remark = "示范餐饮集团 配送单 ";
                         }
@@ -377,11 +375,11 @@ namespace WmsApp
                         OutBoundPrint printer = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 550), 7);
                         Image imgLogo = Properties.Resources.torrofen;
                         printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgLogo);
-                        printer.Header = OutBoundHelper.BuildTorrofenHeader(printModel1.orderNo, printModel1);
+                        printer.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);
                         // These two stores use the alternative column header. The array builder
                         // chosen further down must follow the same store test, or the columns will
                         // not line up.
-                        if (printModel1.storedCode == "1A"|| printModel1.storedCode == "105A")
+                        if (model.storedCode == "1A"|| model.storedCode == "105A")
                         {
                             printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenYuYingHeader();
                         }
@@ -390,41 +388,41 @@ namespace WmsApp
                             printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
                         }
                         
-                        decimal totalCount = 0, totalWeight = 0;
+                        decimal totalCount = 0, pageAmount = 0;
                         List<ShipMentDetailVo> printList = new List<ShipMentDetailVo>();
                         decimal totalMoney = 0;
                         for (int i = 0; i < printData.Count; i++)
                         {
                             totalCount += printData[i].deliveryNum;
-                            totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                            pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                             printList.Add(printData[i]);
                             totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
                             if ((i + 1) % 6 == 0)
                             {
-                                var test = new ShipMentDetailVo()
+                                var subtotal = new ShipMentDetailVo()
                                 {
                                     customerGoodsName = "本页合计",
                                     deliveryNum = totalCount,
-                                    amount = totalWeight
+                                    amount = pageAmount
                                 };
-                                printList.Add(test);
-                                totalWeight = 0;
+                                printList.Add(subtotal);
+                                pageAmount = 0;
                                 totalCount = 0;
                             }
                             if (i + 1 == printData.Count && printData.Count % 6 != 0)
                             {
-                                var test = new ShipMentDetailVo()
+                                var subtotal = new ShipMentDetailVo()
                                 {
                                     customerGoodsName = "本页合计",
                                     deliveryNum = totalCount,
-                                    amount = totalWeight
+                                    amount = pageAmount
                                 };
-                                printList.Add(test);
+                                printList.Add(subtotal);
                             }
                         }
 
-                        double numClsf = Math.Ceiling(Convert.ToDouble(printList.Count / 7.0));
+                        double pageCount = Math.Ceiling(Convert.ToDouble(printList.Count / 7.0));
                         
                         for (int i = 0; i < printList.Count; i++)
                         {
@@ -432,14 +430,14 @@ namespace WmsApp
                             {
                                 int pageNumber = (int)Math.Ceiling(Convert.ToDouble((i + 1) / 7.0));
 
-                                printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                             }
                         }
                         
                         string[,] goalArr = null;
                         // This must mirror the header choice above.
-                        if (printModel1.storedCode == "1A" || printModel1.storedCode == "105A")
+                        if (model.storedCode == "1A" || model.storedCode == "105A")
                         {
                             goalArr = OutBoundHelper.ToPrintTorrofenYuYingArrFromList(printList, totalMoney);
                         }
@@ -448,23 +446,23 @@ namespace WmsApp
                             goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                         }
                         printer.Body1 = OutBoundHelper.BuildTorrofenBody(goalArr);
-                        printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
+                        printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, model);
                         printer.Footer = null;
                         printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
-                        printer.PrintTorrofen((int)numClsf);
+                        printer.PrintTorrofen((int)pageCount);
 
                     }
                 }
                 else
                 {
-                    if (printModel1.storedCode == "65d196393d64d")
+                    if (model.storedCode == "65d196393d64d")
                     {
                         // Notes are split by order label only, and each label gets its own note
                         // and page numbering.
                         foreach (var groupItem in data.GroupBy(p => new { p.orderLabel }))
                         {
                             response.result.remark = "示范餐饮集团 配送单";
-                            if (!string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                            if (!string.IsNullOrWhiteSpace(model.orderLabel))
                             {
                                 response.result.remark = "示范餐饮集团 配送单 " + groupItem.Key.orderLabel;
                             }
@@ -474,7 +472,7 @@ namespace WmsApp
                             List<ShipMentDetailVo> printData = data.Where(p => p.orderLabel == groupItem.Key.orderLabel && p.deliveryNum > 0).OrderBy(p => p.customerSkuCode).ToList();
                             if (printData.Where(p => p.deliveryNum == 0).Count() == printData.Count)
                             {
-                                MessageBox.Show($"{printModel1.storedName}发运量为0,禁止打印");
+                                MessageBox.Show($"{model.storedName}发运量为0,禁止打印");
                                 return;
                             }
                             // This is the taller paper with 23 rows per page, which is 22 items
@@ -482,15 +480,15 @@ namespace WmsApp
                             OutBoundPrint printer = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 23);
                             Image imgLogo = Properties.Resources.torrofen;
                             printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgLogo);
-                            printer.Header = OutBoundHelper.BuildTorrofenHeader(printModel1.orderNo, printModel1);
+                            printer.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);
                             printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
-                            decimal totalCount = 0, totalWeight = 0;
+                            decimal totalCount = 0, pageAmount = 0;
                             List<ShipMentDetailVo> printList = new List<ShipMentDetailVo>();
                             decimal totalMoney = 0;
                             for (int i = 0; i < printData.Count; i++)
                             {
                                 totalCount += printData[i].deliveryNum;
-                                totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                                pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                                 printList.Add(printData[i]);
                                 totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
@@ -499,29 +497,29 @@ namespace WmsApp
                                 // makes 48 rows and Ceiling(48 / 23.0) = 3 pages.
                                 if ((i + 1) % 22 == 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
-                                    totalWeight = 0;
+                                    printList.Add(subtotal);
+                                    pageAmount = 0;
                                     totalCount = 0;
                                 }
                                 if (i + 1 == printData.Count && printData.Count % 22 != 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
+                                    printList.Add(subtotal);
                                 }
                             }
 
-                            double numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 23.0));
+                            double pageCount = Math.Ceiling(Convert.ToDouble((printList.Count) / 23.0));
 
                             for (int i = 0; i < printList.Count; i++)
                             {
@@ -529,44 +527,44 @@ namespace WmsApp
                                 {
                                     int pageNumber = (int)Math.Ceiling(Convert.ToDouble((i + 1) / 23.0));
 
-                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                                 }
                             }
                             string[,] goalArr = null;
                             goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                             printer.Body1 = OutBoundHelper.BuildTorrofenBody(goalArr);
-                            printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
+                            printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, model);
                             printer.Footer = null;
                             printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
-                            printer.PrintTorrofen((int)numClsf);
+                            printer.PrintTorrofen((int)pageCount);
 
                         }
                     }
                     else
                     {
                         response.result.remark = "示范餐饮集团 配送单";
-                        if (!string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                        if (!string.IsNullOrWhiteSpace(model.orderLabel))
                         {
-                            response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel;
+                            response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel;
                         }
                         // Here the label is appended even when it is blank, and this overrides the
                         // generic title above.
-                        if (printModel1.storedCode == "66cda07fb882a")
+                        if (model.storedCode == "66cda07fb882a")
                         {
-                            response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel + "--蔬果类";
+                            response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel + "--蔬果类";
                         }
                         // Only these two labels change the title for this store. Any other label
                         // keeps the generic labelled title.
-                        if (printModel1.storedCode == "657fe9fc0a2fe" && !string.IsNullOrWhiteSpace(printModel1.orderLabel))
+                        if (model.storedCode == "657fe9fc0a2fe" && !string.IsNullOrWhiteSpace(model.orderLabel))
                         {
-                            if (printModel1.orderLabel == "老师")
+                            if (model.orderLabel == "老师")
                             {
-                                response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel + "-蔬果类"; 
+                                response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel + "-蔬果类"; 
                             }
-                            if (printModel1.orderLabel == "幼儿")
+                            if (model.orderLabel == "幼儿")
                             {
-                                response.result.remark = "示范餐饮集团 配送单 " + printModel1.orderLabel + "--蔬果类";
+                                response.result.remark = "示范餐饮集团 配送单 " + model.orderLabel + "--蔬果类";
                             }
                         }
                         List<ShipMentDetailVo> printData = data.OrderBy(p => p.customerSkuCode).ToList();
@@ -579,49 +577,49 @@ namespace WmsApp
                         // it with a 30-row printer, and its grouping and divisors switch to 29 and
                         // 30.0 to match.
                         OutBoundPrint printer = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 23);
-                        if (printModel1.storedCode == "66baf9353131e")
+                        if (model.storedCode == "66baf9353131e")
                         {
                             printer = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 30);
                         }
                         Image imgLogo = Properties.Resources.torrofen;
                         printer.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, imgLogo);
-                        printer.Header = OutBoundHelper.BuildTorrofenHeader(printModel1.orderNo, printModel1);
+                        printer.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);
                         printer.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
-                        decimal totalCount = 0, totalWeight = 0;
+                        decimal totalCount = 0, pageAmount = 0;
                         List<ShipMentDetailVo> printList = new List<ShipMentDetailVo>();
                         decimal totalMoney = 0;
                         // The row grouping has to use the same rows-per-page as the printer chosen
                         // above: 29 + 1 for this store and 22 + 1 otherwise.
-                        if (printModel1.storedCode == "66baf9353131e")
+                        if (model.storedCode == "66baf9353131e")
                         {
                             for (int i = 0; i < printData.Count; i++)
                             {
                                 totalCount += printData[i].deliveryNum;
-                                totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                                pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                                 printList.Add(printData[i]);
                                 totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
                                 if ((i + 1) % 29 == 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
-                                    totalWeight = 0;
+                                    printList.Add(subtotal);
+                                    pageAmount = 0;
                                     totalCount = 0;
                                 }
                                 if (i + 1 == printData.Count && printData.Count % 29 != 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
+                                    printList.Add(subtotal);
                                 }
                             }
                         }
@@ -630,31 +628,31 @@ namespace WmsApp
                             for (int i = 0; i < printData.Count; i++)
                             {
                                 totalCount += printData[i].deliveryNum;
-                                totalWeight += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
+                                pageAmount += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
                                 printList.Add(printData[i]);
                                 totalMoney += Decimal.Round(printData[i].taxPrice * printData[i].deliveryNum, 2, MidpointRounding.AwayFromZero);
 
                                 if ((i + 1) % 22 == 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
-                                    totalWeight = 0;
+                                    printList.Add(subtotal);
+                                    pageAmount = 0;
                                     totalCount = 0;
                                 }
                                 if (i + 1 == printData.Count && printData.Count % 22 != 0)
                                 {
-                                    var test = new ShipMentDetailVo()
+                                    var subtotal = new ShipMentDetailVo()
                                     {
                                         customerGoodsName = "本页合计",
                                         deliveryNum = totalCount,
-                                        amount = totalWeight
+                                        amount = pageAmount
                                     };
-                                    printList.Add(test);
+                                    printList.Add(subtotal);
                                 }
                             }
                         }
@@ -662,31 +660,31 @@ namespace WmsApp
                         // The page labels must use the same per-page row count as the grouping
                         // loop. Using the wrong divisor would number the pages differently from
                         // how they print.
-                        double numClsf;
-                        if (printModel1.storedCode == "66baf9353131e")
+                        double pageCount;
+                        if (model.storedCode == "66baf9353131e")
                         {
-                            numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 30.0));
+                            pageCount = Math.Ceiling(Convert.ToDouble((printList.Count) / 30.0));
                             for (int i = 0; i < printList.Count; i++)
                             {
                                 if (printList[i].customerGoodsName == "本页合计")
                                 {
                                     int pageNumber = (int)Math.Ceiling(Convert.ToDouble((i + 1) / 30.0));
 
-                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                                 }
                             }
                         }
                         else
                         {
-                            numClsf = Math.Ceiling(Convert.ToDouble((printList.Count) / 23.0));
+                            pageCount = Math.Ceiling(Convert.ToDouble((printList.Count) / 23.0));
                             for (int i = 0; i < printList.Count; i++)
                             {
                                 if (printList[i].customerGoodsName == "本页合计")
                                 {
                                     int pageNumber = (int)Math.Ceiling(Convert.ToDouble((i + 1) / 23.0));
 
-                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + numClsf + "页";
+                                    printList[i].goodsUnit = "第" + pageNumber + "页/共" + pageCount + "页";
 
                                 }
                             }
@@ -694,7 +692,7 @@ namespace WmsApp
                         string[,] goalArr = OutBoundHelper.ToPrintTorrofenArrFromList(printList, totalMoney);
                         // The 30-row layout pairs with the 57 body builder, and the 23-row layout
                         // pairs with the standard one.
-                        if (printModel1.storedCode == "66baf9353131e")
+                        if (model.storedCode == "66baf9353131e")
                         {
                             printer.Body1 = OutBoundHelper.BuildTorrofen57Body(goalArr);
                         }
@@ -702,10 +700,10 @@ namespace WmsApp
                         {
                             printer.Body1 = OutBoundHelper.BuildTorrofenBody(goalArr);
                         }
-                        printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, printModel1);
+                        printer.Bottom = OutBoundHelper.BuildTorrofen(totalMoney, model);
                         printer.Footer = null;
                         printer.PrintDocument.PrinterSettings.PrinterName = cbPrinter.Text;
-                        printer.PrintTorrofen((int)numClsf);
+                        printer.PrintTorrofen((int)pageCount);
 
                     }
 
