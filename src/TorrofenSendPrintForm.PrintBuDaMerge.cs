@@ -45,11 +45,11 @@ namespace WmsApp
 
 				// This is the same object as response.result. Remark values written through
 				// response.result are therefore seen by the header and bottom builders that take
-				// outBoundPrint.
-				OutBoundPrintModel outBoundPrint = response.result;
-				if (outBoundPrint.billType == 2)
+				// model.
+				OutBoundPrintModel model = response.result;
+				if (model.billType == 2)
 				{
-					if (outBoundPrint.storedCode == "65adc766dc4be" || outBoundPrint.storedCode == "66162be071f4d" || outBoundPrint.storedCode == "142A")
+					if (model.storedCode == "65adc766dc4be" || model.storedCode == "66162be071f4d" || model.storedCode == "142A")
 					{
 						// Prints one slip per distinct combination of orderLabel, categoryCode and
 						// twoCategoryCode. Each combination gets its own page numbering and its
@@ -65,11 +65,11 @@ namespace WmsApp
 							response.result.remark = "示例食品配送公司 配送单";
 							// Whether a label is appended depends on the order-level orderLabel.
 							// The text appended is the group's own label.
-							if (!string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+							if (!string.IsNullOrWhiteSpace(model.orderLabel))
 							{
 								response.result.remark = "示例食品配送公司 配送单 " + groupItem.Key.orderLabel;
 							}
-							if (outBoundPrint.storedCode == "66162be071f4d")
+							if (model.storedCode == "66162be071f4d")
 							{
 								response.result.remark = "示例食品配送公司 配送单 ";
 							}
@@ -84,7 +84,7 @@ namespace WmsApp
 							if (resultData.Where(p => p.customerReceiveNum == 0).Count() == resultData.Count)
 							{
 
-								MessageBox.Show($"{outBoundPrint.storedName}发运量为0,禁止打印");
+								MessageBox.Show($"{model.storedName}发运量为0,禁止打印");
 								return;
 							}
 
@@ -97,7 +97,7 @@ namespace WmsApp
 							Image logo = Properties.Resources.torrofen;
 							print.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, logo);//logo
 
-							print.Header = OutBoundHelper.BuildTorrofenHeader(outBoundPrint.orderNo, outBoundPrint);//表头
+							print.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);//表头
 
 							print.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();//主表头
 
@@ -176,7 +176,7 @@ namespace WmsApp
 							print.Body1 = OutBoundHelper.BuildTorrofenBody(rows);
 
 							//底部
-							print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, outBoundPrint);
+							print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, model);
 
 							// No footer is drawn. The page label lives in each subtotal row
 							// instead.
@@ -192,7 +192,7 @@ namespace WmsApp
 						}
 
 					}
-					else if (outBoundPrint.storedCode == "64dd756bebc20")
+					else if (model.storedCode == "64dd756bebc20")
 					{
 						// For this site, the same slip is built and printed twice.
 						for (int j = 0; j < 2; j++)
@@ -217,7 +217,7 @@ namespace WmsApp
 							Image logo = Properties.Resources.torrofen;
 							print.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, logo);//logo
 
-							print.Header = OutBoundHelper.BuildTorrofenHeader(outBoundPrint.orderNo, outBoundPrint);//表头
+							print.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);//表头
 
 							print.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();//主表头
 
@@ -277,7 +277,7 @@ namespace WmsApp
 							print.Body1 = OutBoundHelper.BuildTorrofenBody(rows);
 
 							//底部
-							print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, outBoundPrint);
+							print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, model);
 
 							print.Footer = null;
 
@@ -286,12 +286,12 @@ namespace WmsApp
 							print.PrintTorrofen((int)totalPage);
 						}
 					}
-					else if (outBoundPrint.storedCode == "9A")
+					else if (model.storedCode == "9A")
 					{
 						response.result.remark = "示例食品配送公司 配送单";
-						if (!string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+						if (!string.IsNullOrWhiteSpace(model.orderLabel))
 						{
-							response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel;
+							response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel;
 						}
 						var resultData = list.OrderBy(p => p.customerSkuCode).ToList();
 
@@ -308,7 +308,7 @@ namespace WmsApp
 						Image logo = Properties.Resources.torrofen;
 						print.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, logo);//logo
 
-						print.Header = OutBoundHelper.BuildTorrofenHeader(outBoundPrint.orderNo, outBoundPrint);//表头
+						print.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);//表头
 
 						print.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();//主表头
 
@@ -372,7 +372,7 @@ namespace WmsApp
 						print.Body1 = OutBoundHelper.BuildTorrofen57Body(rows);
 
 						//底部
-						print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, outBoundPrint);
+						print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, model);
 
 						print.Footer = null;
 
@@ -384,39 +384,39 @@ namespace WmsApp
 					else
 					{
 						response.result.remark = "示例食品配送公司 配送单";
-						if (!string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+						if (!string.IsNullOrWhiteSpace(model.orderLabel))
 						{
-							response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel;
+							response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel;
 						}
 						// For 105A, the labels "老师" and "幼儿" replace the plain label title set
 						// just above.
-						if (outBoundPrint.storedCode == "105A" && !string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+						if (model.storedCode == "105A" && !string.IsNullOrWhiteSpace(model.orderLabel))
 						{
-							if (outBoundPrint.orderLabel == "老师")
+							if (model.orderLabel == "老师")
 							{
 								response.result.remark = "示例食品配送公司 配送单 职工--蔬果类";
 							}
-							if (outBoundPrint.orderLabel == "幼儿")
+							if (model.orderLabel == "幼儿")
 							{
-								response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel + "--蔬果类";
+								response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel + "--蔬果类";
 							}
 						}
 						// For these sites, a non-empty label gets the "--蔬果类" suffix, overriding
 						// the titles set above.
-						if (outBoundPrint.storedCode == "65dfe5f64ab42" || outBoundPrint.storedCode == "141A" || outBoundPrint.storedCode == "140A" || outBoundPrint.storedCode == "139A" || outBoundPrint.storedCode == "138A" || outBoundPrint.storedCode == "137A" || outBoundPrint.storedCode == "136A" || outBoundPrint.storedCode == "134A" || outBoundPrint.storedCode == "133A" || outBoundPrint.storedCode == "135A" || outBoundPrint.storedCode == "66a314fb8f378" || outBoundPrint.storedCode == "66a314987ef01")
+						if (model.storedCode == "65dfe5f64ab42" || model.storedCode == "141A" || model.storedCode == "140A" || model.storedCode == "139A" || model.storedCode == "138A" || model.storedCode == "137A" || model.storedCode == "136A" || model.storedCode == "134A" || model.storedCode == "133A" || model.storedCode == "135A" || model.storedCode == "66a314fb8f378" || model.storedCode == "66a314987ef01")
 						{
-							if (!string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+							if (!string.IsNullOrWhiteSpace(model.orderLabel))
 							{
-								response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel + "--蔬果类";
+								response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel + "--蔬果类";
 							}
 						}
 						// For this site, the label is concatenated even when it is null or empty,
 						// followed by "果蔬".
-						if (outBoundPrint.storedCode == "64dc69d365ca3")
+						if (model.storedCode == "64dc69d365ca3")
 						{
-							response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel + "果蔬";
+							response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel + "果蔬";
 						}
-						if (outBoundPrint.storedCode == "64dd756bebc20")
+						if (model.storedCode == "64dd756bebc20")
 						{
 							response.result.remark = "示例食品配送公司 配送单 ";
 						}
@@ -435,11 +435,11 @@ namespace WmsApp
 						Image logo = Properties.Resources.torrofen;
 						print.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, logo);//logo
 
-						print.Header = OutBoundHelper.BuildTorrofenHeader(outBoundPrint.orderNo, outBoundPrint);//表头
+						print.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);//表头
 
 						// Sites 1A and 105A use a different header here and a different row
 						// builder below. The two must be switched together so the columns line up.
-						if (outBoundPrint.storedCode == "1A" || outBoundPrint.storedCode == "105A")
+						if (model.storedCode == "1A" || model.storedCode == "105A")
 						{
 							print.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenYuYingHeader();//主表头
 						}
@@ -500,7 +500,7 @@ namespace WmsApp
 
 						//行
 						string[,] rows = null;
-						if (outBoundPrint.storedCode == "1A" || outBoundPrint.storedCode == "105A")
+						if (model.storedCode == "1A" || model.storedCode == "105A")
 						{
 							rows = OutBoundHelper.ToPrintTorrofenBuDaYuYingArrFromList(newDataList, totalAmountRows);
 						}
@@ -511,7 +511,7 @@ namespace WmsApp
 						print.Body1 = OutBoundHelper.BuildTorrofenBody(rows);
 
 						//底部
-						print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, outBoundPrint);
+						print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, model);
 
 						print.Footer = null;
 
@@ -524,7 +524,7 @@ namespace WmsApp
 				{
 					// For bill types other than 2, taller paper of 827 x 1100 is used, with 23
 					// rows per page: 22 data lines plus 1 subtotal.
-					if (outBoundPrint.storedCode == "65d196393d64d")
+					if (model.storedCode == "65d196393d64d")
 					{
 						// Prints one slip per orderLabel for this site.
 						var group = list
@@ -534,7 +534,7 @@ namespace WmsApp
 						{
 							response.result.remark = "示例食品配送公司 配送单";
 
-							if (!string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+							if (!string.IsNullOrWhiteSpace(model.orderLabel))
 							{
 								response.result.remark = "示例食品配送公司 配送单 " + groupItem.Key.orderLabel;
 							}
@@ -548,7 +548,7 @@ namespace WmsApp
 							if (resultData.Where(p => p.customerReceiveNum == 0).Count() == resultData.Count)
 							{
 
-								MessageBox.Show($"{outBoundPrint.storedName}发运量为0,禁止打印");
+								MessageBox.Show($"{model.storedName}发运量为0,禁止打印");
 								return;
 							}
 							OutBoundPrint print;
@@ -559,7 +559,7 @@ namespace WmsApp
 							Image logo = Properties.Resources.torrofen;
 							print.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, logo);//logo
 
-							print.Header = OutBoundHelper.BuildTorrofenHeader(outBoundPrint.orderNo, outBoundPrint);//表头
+							print.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);//表头
 
 							print.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();//主表头
 
@@ -619,7 +619,7 @@ namespace WmsApp
 							print.Body1 = OutBoundHelper.BuildTorrofenBody(rows);
 
 							//底部
-							print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, outBoundPrint);
+							print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, model);
 
 							print.Footer = null;
 
@@ -633,23 +633,23 @@ namespace WmsApp
 					{
 						response.result.remark = "示例食品配送公司 配送单";
 
-						if (!string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+						if (!string.IsNullOrWhiteSpace(model.orderLabel))
 						{
-							response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel;
+							response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel;
 						}
-						if (outBoundPrint.storedCode == "66cda07fb882a")
+						if (model.storedCode == "66cda07fb882a")
 						{
-							response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel + "--蔬果类";
+							response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel + "--蔬果类";
 						}
-						if (outBoundPrint.storedCode == "657fe9fc0a2fe" && !string.IsNullOrWhiteSpace(outBoundPrint.orderLabel))
+						if (model.storedCode == "657fe9fc0a2fe" && !string.IsNullOrWhiteSpace(model.orderLabel))
 						{
-							if (outBoundPrint.orderLabel == "老师")
+							if (model.orderLabel == "老师")
 							{
-								response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel + "-蔬果类";
+								response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel + "-蔬果类";
 							}
-							if (outBoundPrint.orderLabel == "幼儿")
+							if (model.orderLabel == "幼儿")
 							{
-								response.result.remark = "示例食品配送公司 配送单 " + outBoundPrint.orderLabel + "--蔬果类";
+								response.result.remark = "示例食品配送公司 配送单 " + model.orderLabel + "--蔬果类";
 							}
 						}
 						var resultData = list.OrderBy(p => p.customerSkuCode).ToList();
@@ -668,14 +668,14 @@ namespace WmsApp
 						// This site replaces the default print object with one holding 30 rows per
 						// page. The loop below uses blocks of 29, and the page count below divides
 						// by 30, to match.
-						if (outBoundPrint.storedCode == "66baf9353131e")
+						if (model.storedCode == "66baf9353131e")
 						{
 							print = new OutBoundPrint(false, new Margins(10, 10, 1, 1), new PaperSize("Custom", 827, 1100), 30);
 						}
 						Image logo = Properties.Resources.torrofen;
 						print.BarCode = OutBoundHelper.BuildTorrofenLogo(response.result.remark, 1, logo);//logo
 
-						print.Header = OutBoundHelper.BuildTorrofenHeader(outBoundPrint.orderNo, outBoundPrint);//表头
+						print.Header = OutBoundHelper.BuildTorrofenHeader(model.orderNo, model);//表头
 
 						print.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();//主表头
 
@@ -688,7 +688,7 @@ namespace WmsApp
 						// The block size here and the page-count divisor below must both follow
 						// the rows per page chosen above, or the page labels go out of step with
 						// the printed pages.
-						if (outBoundPrint.storedCode == "66baf9353131e")
+						if (model.storedCode == "66baf9353131e")
 						{
 							for (int i = 0; i < resultData.Count; i++)
 							{
@@ -767,7 +767,7 @@ namespace WmsApp
 						// The page count uses 30 or 23 rows, matching the print object chosen for
 						// the site.
 						double totalPage;
-						if (outBoundPrint.storedCode == "66baf9353131e")
+						if (model.storedCode == "66baf9353131e")
 						{
 							totalPage = Math.Ceiling(Convert.ToDouble(newDataList.Count) / 30);
 							for (int i = 0; i < newDataList.Count; i++)
@@ -796,7 +796,7 @@ namespace WmsApp
 						var rows = OutBoundHelper.ToPrintTorrofenBuDaArrFromList(newDataList, totalAmountRows);
 						// The 30-row site uses the BuildTorrofen57Body layout. All other sites use
 						// BuildTorrofenBody.
-						if (outBoundPrint.storedCode == "66baf9353131e")
+						if (model.storedCode == "66baf9353131e")
 						{
 							print.Body1 = OutBoundHelper.BuildTorrofen57Body(rows);
 						}
@@ -805,7 +805,7 @@ namespace WmsApp
 							print.Body1 = OutBoundHelper.BuildTorrofenBody(rows);
 						}
 						//底部
-						print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, outBoundPrint);
+						print.Bottom = OutBoundHelper.BuildTorrofen(totalAmountRows, model);
 
 						print.Footer = null;
 
