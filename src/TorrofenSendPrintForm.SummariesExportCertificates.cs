@@ -38,7 +38,7 @@ namespace WmsApp
                         item.deliveryNum = item.planNum;
                     }
                 }
-                OutBoundPrintModel print = response.result;
+                OutBoundPrintModel model = response.result;
                 // Fixed custom paper of 827 by 1100 hundredths of an inch with narrow top and
                 // bottom margins, so every summary slip is laid out on the same sheet size.
                 Wms.Print.OutBoundPrint pr = new OutBoundPrint(false, new System.Drawing.Printing.Margins(10, 10, 1, 1),new System.Drawing.Printing.PaperSize("Custom", 827, 1100), 25);
@@ -48,7 +48,7 @@ namespace WmsApp
                 if (storedCode == "3A" || storedCode=="4A")
                 {
                     pr.BarCode = OutBoundHelper.BuildTorrofenLogo(title, 1);
-                    pr.Header = OutBoundHelper.BuildTorrofenHuiZongHeader("", print);
+                    pr.Header = OutBoundHelper.BuildTorrofenHuiZongHeader("", model);
                     pr.MultiHeader1 = OutBoundHelper.BuildTorrofenHuiZongPrintHeader2();
                     string[,] data = OutBoundHelper.ToHuiZongPrintTorrofenArrFromList2(detailVos);
                     pr.Body1 = OutBoundHelper.BuildHuiZongPrintTorrofenBody2(data);
@@ -58,7 +58,7 @@ namespace WmsApp
                 else
                 {
                     pr.BarCode = OutBoundHelper.BuildTorrofenLogo(title, 1);
-                    pr.Header = OutBoundHelper.BuildTorrofenHuiZongHeader("", print);
+                    pr.Header = OutBoundHelper.BuildTorrofenHuiZongHeader("", model);
                     pr.MultiHeader1 = OutBoundHelper.BuildTorrofenHuiZongPrintHeader();
                     string[,] data = OutBoundHelper.ToHuiZongPrintTorrofenArrFromList(detailVos);
                     pr.Body1 = OutBoundHelper.BuildHuiZongPrintTorrofenBody(data);
@@ -93,18 +93,18 @@ namespace WmsApp
                         vo.planNum = vo.deliveryNum;
                     }
                 }
-                OutBoundPrintModel print = response.result;
-                if (print.storedCode == "S2871509" || print.storedCode == "S2871505")
+                OutBoundPrintModel model = response.result;
+                if (model.storedCode == "S2871509" || model.storedCode == "S2871505")
                 {
                     // For these two store codes the printed delivery date is moved one day later;
                     // only the slip header changes, the order itself is untouched. Example:
                     // "2024-05-01 00:00:00" prints as "2024-05-02 00:00:00".
-                    print.deliveryDate = Convert.ToDateTime(print.deliveryDate).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
+                    model.deliveryDate = Convert.ToDateTime(model.deliveryDate).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
                 }
                 Wms.Print.OutBoundPrint pr = new OutBoundPrint(false, new System.Drawing.Printing.Margins(10, 10, 10, 50));
                 Code128Rendering.GetCodeAorBImg(taskCode, 70, 1, true);
                 pr.BarCode = OutBoundHelper.BuildBarCode("样例商超分拣单", 1);
-                pr.Header = OutBoundHelper.BuildBelvifenFenJianHeader(print);
+                pr.Header = OutBoundHelper.BuildBelvifenFenJianHeader(model);
                 pr.MultiHeader1 = OutBoundHelper.BuildBelvifenFenJianMultiHeader();
                 string[,] data = OutBoundHelper.ToBelvifenFenJianArrFromList(detailVos);
                 pr.Body1 = OutBoundHelper.BuildIxteMexFenJianArriveBody(data);
@@ -148,13 +148,13 @@ namespace WmsApp
                     if ((bool)dgv.Rows[i].Cells[0].EditedFormattedValue == true)
                     {
                         string storedCode = dgv.Rows[i].Cells["storedCode"].Value == null ? "" : dgv.Rows[i].Cells["storedCode"].Value.ToString();
-                        string city = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
+                        string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
                         // An empty summary flag counts as 0, meaning not supported; a non-numeric
                         // value throws and is reported by the catch below.
                         int huizongType = dgv.Rows[i].Cells["huizongType"].Value == null ? 0 : int.Parse(dgv.Rows[i].Cells["huizongType"].Value.ToString());
                         if (huizongType != 1)//是否支持汇总 0不支持 1支持
                         {
-                            errorStr += city + "不支持汇总打印;";
+                            errorStr += storedName + "不支持汇总打印;";
                         }
                     }
                 }
@@ -165,7 +165,7 @@ namespace WmsApp
                 }
                 btnHuiZong.Text = "正在打印...";
                 btnHuiZong.Enabled = false;
-                List<ShipmentModel> citys = new List<ShipmentModel>();
+                List<ShipmentModel> stores = new List<ShipmentModel>();
                 Dictionary<string, List<string>> pdfs = new Dictionary<string, List<string>>();
                 for (int i = 0; i < dgv.Rows.Count; i++)
                 {
@@ -177,13 +177,13 @@ namespace WmsApp
                         string storedName = dgv.Rows[i].Cells["storedName"].Value == null ? "" : dgv.Rows[i].Cells["storedName"].Value.ToString();
                         // Keeps one name per store code so the slip title can be looked up from
                         // the group key later; the first checked row for a code supplies its name.
-                        ShipmentModel finded = citys.Where(p => p.storedCode == storedCode).FirstOrDefault();
+                        ShipmentModel finded = stores.Where(p => p.storedCode == storedCode).FirstOrDefault();
                         if (finded == null)
                         {
                             ShipmentModel shipm = new ShipmentModel();
                             shipm.storedCode = storedCode;
                             shipm.storedName = storedName;
-                            citys.Add(shipm);
+                            stores.Add(shipm);
                         }
                         // Orders are grouped on date and store joined with "@", so two orders of
                         // the same store on different dates print separately. This relies on
@@ -208,7 +208,7 @@ namespace WmsApp
                     //需要打印的taskCodes集合
                     string title = "";
                     string time = "";
-                    title = citys.Where(p => p.storedCode == kvp.Key.Split('@')[1]).FirstOrDefault().storedName;
+                    title = stores.Where(p => p.storedCode == kvp.Key.Split('@')[1]).FirstOrDefault().storedName;
                     // A midnight time is dropped from the title, so "2024-05-01 00:00:00" becomes
                     // "2024-05-01" and is placed in front of the store name.
                     time = kvp.Key.Split('@')[0].Replace("00:00:00", "").Trim();
@@ -352,27 +352,27 @@ namespace WmsApp
                         List<ShipMentDetailVo> vosMivaDor = responseList.result.Where(p => p.storedCode == "7A" || p.storedCode == "65adc766dc4be").OrderByDescending(p => p.deliveryTime).ThenBy(p => p.storedCode).ThenBy(p => p.orderNo).ThenBy(p => p.twoCategoryCode).ThenBy(p => p.customerSkuCode).ToList();
                         bossVos.AddRange(vosBoss);
                         bossVos.AddRange(vosMivaDor);
-                        foreach (ShipMentDetailVo response in bossVos)
+                        foreach (ShipMentDetailVo detail in bossVos)
                         {
                             DataRow dr = dtSave.NewRow();
                             dr[0] = UserInfo.CustomerName;
-                            dr[1] = response.orderNo;
-                            dr[2] = response.orderLabel;
-                            dr[3] = response.storedCode;
-                            dr[4] = response.storedName;
-                            dr[5] = response.deliveryTime;
-                            dr[6] = response.orderRemark;
-                            dr[7] = response.categoryName;
-                            dr[8] = response.twoCategoryName;
-                            dr[9] = response.customerSkuCode;
-                            dr[10] = response.customerGoodsName;
-                            dr[11] = response.goodsUnit;
+                            dr[1] = detail.orderNo;
+                            dr[2] = detail.orderLabel;
+                            dr[3] = detail.storedCode;
+                            dr[4] = detail.storedName;
+                            dr[5] = detail.deliveryTime;
+                            dr[6] = detail.orderRemark;
+                            dr[7] = detail.categoryName;
+                            dr[8] = detail.twoCategoryName;
+                            dr[9] = detail.customerSkuCode;
+                            dr[10] = detail.customerGoodsName;
+                            dr[11] = detail.goodsUnit;
                             // Quantities, prices and amounts are written as text with two
                             // decimals, so 3.456 becomes "3.46" in the sheet.
-                            dr[12] = response.customerReceiveNum.ToString("f2");
-                            dr[13] = response.taxPrice.ToString("f2");
-                            dr[14] = response.amount.ToString("f2");
-                            dr[15] = response.goodsRemark;
+                            dr[12] = detail.customerReceiveNum.ToString("f2");
+                            dr[13] = detail.taxPrice.ToString("f2");
+                            dr[14] = detail.amount.ToString("f2");
+                            dr[15] = detail.goodsRemark;
                             dtSave.Rows.Add(dr);
                         }
                     }
