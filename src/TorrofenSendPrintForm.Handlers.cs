@@ -185,28 +185,28 @@ namespace WmsApp
                         printerBd.MultiHeader1 = OutBoundHelper.BuildPrintTorrofenHeader();
                     }
                     decimal bcount = 0;
-                    decimal bConut = 0;
+                    decimal bAmount = 0;
                     List<ShipMentDetailVo> Blist = new List<ShipMentDetailVo>();
                     decimal bTotalCount = 0;
 
                     for (int d = 0; d < Bdlist.Count; d++)
                     {
                         bcount += Bdlist[d].deliveryNum;
-                        bConut += Math.Round(Bdlist[d].taxPrice * Bdlist[d].customerReceiveNum, 2, MidpointRounding.AwayFromZero);
+                        bAmount += Math.Round(Bdlist[d].taxPrice * Bdlist[d].customerReceiveNum, 2, MidpointRounding.AwayFromZero);
                         Blist.Add(Bdlist[d]);
                         bTotalCount += Math.Round(Bdlist[d].taxPrice * Bdlist[d].customerReceiveNum, 2, MidpointRounding.AwayFromZero);
                         int index = d + 1;
                         if ((d + 1) % 6 == 0)
                         {
-                            Blist.Add(new ShipMentDetailVo { customerGoodsName = "本页合计", customerReceiveNum = bcount, amount = bConut});
-                            bConut = 0;
+                            Blist.Add(new ShipMentDetailVo { customerGoodsName = "本页合计", customerReceiveNum = bcount, amount = bAmount});
+                            bAmount = 0;
                             bcount = 0;
                         }
                         if (index == Bdlist.Count)
                         {
                             if (Bdlist.Count % 6 != 0)
                             {
-                                Blist.Add(new ShipMentDetailVo { customerGoodsName = "本页合计", customerReceiveNum = bcount, amount = bConut});
+                                Blist.Add(new ShipMentDetailVo { customerGoodsName = "本页合计", customerReceiveNum = bcount, amount = bAmount});
                             }
                         }
                     }
